@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace DalteNo.Model
+{
+    public class FixedSizedQueue<T> : Queue<T>
+    {
+        public int Size { get; private set; }
+
+        public FixedSizedQueue(int size)
+        {
+            Size = size;
+        }
+
+        /// <summary>
+        /// Hides Queue.Enqueue, so calls through a Queue&lt;T&gt; reference skip trimming. The
+        /// oldest items drop first.
+        /// </summary>
+        public new void Enqueue(T obj)
+        {
+            base.Enqueue(obj);
+            while (Count > Size)
+            {
+                Dequeue();
+            }
+        }
+    }
+}

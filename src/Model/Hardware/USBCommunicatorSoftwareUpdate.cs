@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+using LibUsbDotNet;
+using System.Windows.Controls;
+using ToastNotifications;
+using System.IO;
+using System.Windows;
+using DalteNo.Other;
+using GalaSoft.MvvmLight.Ioc;
+using MessageBox = DalteNo.Other.MessageBox;
+
+namespace DalteNo.Model.Hardware
+{
+    /// <summary>
+    /// Runs a firmware upload over the serial port. It sends a length header, then 16-byte blocks,
+    /// each one only after the device replies, and finally a reboot command.
+    /// </summary>
+    class USBCommunicatorSoftwareUpdate
+    {     
+        private string fileName;
+
+        /// <summary>
+        /// Command and reply codes. Every frame starts with a code followed by its complement (code
+        /// ^ 255), and the receive handler checks that pair.
+        /// </summary>
+        const byte
+
+        USB_TRANSFER_SHAKE = 0x90,
+        USB_CRC_ERR       = 0x22,
+        USB_TRANSFER_CMD_CRC_ERR = 0x14,
+        USB_TRANSFER_FIRMWARE = 0x10,
+        USB_TRANSFER_ACK  = 0x91,
+        USB_TRANSFER_NACK = 0x92,
+        USB_TRANSFER_REBOOT = 0x82,
+	    USB_TRANSFER_NEXT = 0x12,
+        USB_FLASH_ERR = 0x7E,
+        USB_CRC_OK = 0x21;
+
+        public event Action<string> Progress;
+        public event Action<int> procent;
+
+        byte[] firmwareStore = new byte[256000];
+
+        byte[] byteArray = new byte[30];
+        /// <summary>
+        /// Offset into firmwareStore of the next block to send. Zero means no block has been sent
+        /// yet.
+        /// </summary>
+        int j;
+
+        private CustomSerialPort serialPort;
+
+        public USBCommunicatorSoftwareUpdate(CustomSerialPort serialPort)
+        {
+            this.serialPort = serialPort;
+            // The transfer is driven from this handler: each device reply triggers the next step.
+            this.serialPort._serialPort.DataReceived += SerialPortDataReceived;
+        }
+
+        public int getHardwareID()
+        {
+            return serialPort.getHardwareID();
+        }
+
+        public void uploadFile(string filename)
+        {
+            this.fileName = filename;
+            firmwareStore = File.ReadAllBytes(filename);
+            requestFirmwareUpdate();
+        }
+
+        void requestFirmwareUpdate()
+        {
+            // Resetting the offset makes the ACK to this header start the block transfer at byte
+            // 0.
+            j = 0;
+            int i = firmwareStore.Length;
+            
+
+            byteArray[0] = USB_TRANSFER_FIRMWARE;
+            byteArray[1] = (byte)(USB_TRANSFER_FIRMWARE ^ 255);
+            // Length goes out little-endian in four bytes. E.g. 70000 bytes gives 0x70, 0x11,
+            // 0x01, 0x00, and the checksum is 0x70^0x11^0x01^0x00 = 0x60.
+            byteArray[2] = Convert.ToByte((i) % 256);
+            byteArray[3] = Convert.ToByte((i >> 8) % 256);
+            byteArray[4] = Convert.ToByte((i >> 16) % 256);
+            byteArray[5] = Convert.ToByte((i >> 24) % 256);
+            byteArray[6] = Convert.ToByte(byteArray[2] ^ byteArray[3] ^ byteArray[4] ^ byteArray[5]);
+            
+
+            serialPort.SendData(byteArray, 0, 7);
+        }
+
+        private void transferFirmware()
+        {
+            // Once every byte has been sent, the file may be deleted, the reboot command goes out
+            // and the device for this port is dropped from the connector.
+            if (j >= firmwareStore.Length)
+            {
+                Progress.Invoke("upload");
+                // Files with these three extensions are kept; any other file is deleted, and a
+                // failed delete is ignored.
+                if (Path.GetExtension(fileName) != ".V3Rx" && Path.GetExtension(fileName) != ".V3Tx" && Path.GetExtension(fileName) != ".OSD")
+                {
+                    try
+                    {
+                        File.Delete(fileName);
+                    }
+                    catch { }
+                }
+                Progress.Invoke("cleanup");
+                byteArray[0] = USB_TRANSFER_REBOOT;
+                byteArray[1] = (byte)(USB_TRANSFER_REBOOT ^ 255);
+                
+                serialPort.SendData(byteArray, 0, 2);
+
+                bufferClear();
+                Progress.Invoke("reboot");
+
+                // Remove device associated with this serial port
+                USBConnector connector = SimpleIoc.Default.GetInstance<USBConnector>();
+                connector.removeAfterFirmwareUpdate(serialPort.getPortName());
+                return;
+            }
+
+            // Percentage of bytes sent before this block, e.g. 8000 of 32000 gives 25.
+            procent.Invoke(Convert.ToInt32((((double)j / (double)firmwareStore.Length)) * 100));
+
+            byteArray[0] = USB_TRANSFER_NEXT;
+            byteArray[1] = (byte)(USB_TRANSFER_NEXT ^ 255);
+            // The block checksum starts at 255 and XORs in all 16 data bytes. The frame is code,
+            // complement, 16 data bytes and checksum, 19 bytes in all.
+            byteArray[18] = 255;
+            for (int i = 2; i < 18; i++)
+            {
+                byteArray[i] = firmwareStore[j + (i - 2)];
+                byteArray[18] = Convert.ToByte(byteArray[18] ^ byteArray[i]);
+            }
+            // The offset advances before the reply, so the next CRC_OK sends the following block.
+            j += 16;
+            
+            serialPort.SendData(byteArray, 0, 19);
+            
+            bufferClear();
+        }
+
+        private void bufferClear()
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                byteArray[i] = 0;
+            }
+        }
+
+        private void allOk()
+        {
+            MessageBox newMsg = new MessageBox("Successfull update.");
+            newMsg.ShowDialog();
+            // ShowDialog blocks, so 100 is reported only after the dialog closes.
+            procent.Invoke(100);
+        }
+
+        private void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
+        {
+
+                Queue<int> receivedData = new Queue<int>();
+                 // Drains everything currently buffered, so one event can carry a whole reply.
+                 while (serialPort._serialPort.BytesToRead > 0) 
+                 {
+                    receivedData.Enqueue((int)(byte)serialPort._serialPort.ReadByte());
+                }
+
+                int[] data = receivedData.ToArray();
+
+                if (data.Length != 0)
+                {
+                    // A reply must be a code followed by its complement. Otherwise the dialog is
+                    // shown and no further frame is sent.
+                    if (data[1] != (data[0] ^ 255))
+                    {
+                        MessageBox newMsg = new MessageBox("An error in CRC was detected, please restart the update");
+                        newMsg.ShowDialog();
+                        return;
+                    }
+
+                    if (data[0] == USB_TRANSFER_SHAKE) {
+
+                    }
+                    else if (data[0] == USB_TRANSFER_ACK)
+                    {
+                        // An ACK while j is 0 answers the length header and starts the first
+                        // block. After blocks have gone out, an ACK reports completion.
+                        if (j != 0)
+                        {
+                            allOk();
+                        }
+                        else
+                        {
+                            transferFirmware();
+                        }
+                    }
+                    else if (data[0] == USB_TRANSFER_NACK)
+                    {
+                        MessageBox newMsg = new MessageBox("Receiver refused update");
+                        newMsg.ShowDialog();
+                    }
+                    else if (data[0] == USB_CRC_OK)
+                    {
+                        // The device accepted the previous block; send the next one, or finish
+                        // once all bytes are out.
+                        transferFirmware();
+                    }
+                    else if (data[0] == USB_CRC_ERR)
+                    {
+                        // This branch only shows a message; no frame is sent from here.
+                        MessageBox newMsg = new MessageBox("Crc error, resending");
+                        newMsg.ShowDialog();
+                    }
+                    else if (data[0] == USB_TRANSFER_CMD_CRC_ERR)
+                    {
+                        MessageBox newMsg = new MessageBox("Crc error, resending2");
+                        newMsg.ShowDialog();
+                    }
+                    else if (data[0] == USB_FLASH_ERR)  
+                    {
+                        MessageBox newMsg = new MessageBox("Error writing firmware");
+                        newMsg.ShowDialog();
+                    }
+                    else
+                    {
+                        MessageBox newMsg = new MessageBox("Communication error...");
+                        newMsg.ShowDialog();
+                    }
+                }
+           
+        }
+
+        /// <summary>
+        /// Sends "$SEID" plus the character twice, then "$REBO". Each send is queued on the UI
+        /// dispatcher, so they go out in that order.
+        /// </summary>
+        public void setHardwareId(char value)
+        {
+            string messageToSend = "$SEID" + value;
+            Console.WriteLine(messageToSend);
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                serialPort.SendData( messageToSend);
+            }));
+
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                serialPort.SendData(messageToSend);
+            }));
+
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                serialPort.SendData("$REBO");
+            }));
+        }
+
+        public void Cleanup()
+        {
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace DalteNo.View
+{
+    /// <summary>
+    ///     Logika interakcji dla klasy outputsremotesettings.xaml
+    /// </summary>
+    public partial class OutputsRemoteSettings : UserControl
+    {
+        public OutputsRemoteSettings()
+        {
+            InitializeComponent();
+        }
+
+        private void NumberValidationTextBox(object sender, TextCompositionEventArgs e)
+        {
+            try
+            {
+                // Comma is refused because parsing uses the invariant culture, where only '.'
+                // separates decimals.
+                if (e.Text == ",")
+                {
+                    e.Handled = true;
+                    return;
+                }
+                double tryConvert;
+                // If parsing fails, tryConvert stays 0 and the range check rejects the key.
+                double.TryParse(voltageAlarm.Text + e.Text, NumberStyles.Any, CultureInfo.InvariantCulture,
+                    out tryConvert);
+                // Value must be above 0 and at most 40: typing 5 after "4" gives 45, which is
+                // refused.
+                if (tryConvert <= 0 || tryConvert > 40)
+                {
+                    e.Handled = true;
+                    return;
+                }
+
+                // At most one decimal digit: "12.3" passes, "12.34" is refused.
+                if ((voltageAlarm.Text + e.Text).Split('.').Count() == 2 &&
+                    (voltageAlarm.Text + e.Text).Split('.')[1].Length > 1)
+                {
+                    e.Handled = true;
+                }
+            }
+            catch (Exception exc)
+            {
+                if (exc is FormatException ||
+                    exc is OverflowException)
+                {
+                    e.Handled = true;
+                }
+                else
+                {
+                    throw;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using DalteNo.Model;
+using GalaSoft.MvvmLight;
+using LumenWorks.Framework.IO.Csv;
+using OxyPlot;
+using OxyPlot.Axes;
+using OxyPlot.Series;
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Windows.Input;
+
+namespace DalteNo.ViewModel
+{
+    /// <summary>
+    /// Plots every CSV column as its own line series against the record number.
+    /// </summary>
+    class LogViewer : ViewModelBase
+    {
+        public PlotModel PlotModel { get; set; }
+
+        private ICommand _LoadFile;
+
+        public ObservableCollection<LegendInformation> Legends { get; set; }
+
+        public LogViewer()
+        {
+            Legends = new ObservableCollection<LegendInformation>();
+
+            PlotModel = new PlotModel { Title = "Example 1" };
+            PlotModel.Axes.Add(new LinearAxis { Position = AxisPosition.Left, MajorGridlineStyle = LineStyle.Solid, MinorGridlineStyle = LineStyle.LongDash });
+            PlotModel.Axes.Add(new LinearAxis { Position = AxisPosition.Bottom, MajorGridlineStyle = LineStyle.Solid });
+        }
+                
+        private void readFile()
+        {
+            // The second argument makes the first line the header row. Each header becomes one
+            // series and one legend entry, in column order.
+            using (CsvReader csvReader = new CsvReader(new StreamReader("C:\\Users\\operator\\Documents\\gps log\\LOG1.txt"), true))
+            {
+                // Short rows give null for missing fields instead of throwing; the loop below
+                // plots those as 0.
+                csvReader.MissingFieldAction = MissingFieldAction.ReplaceByNull;
+
+                int fieldCount = csvReader.FieldCount;
+                string[] headers = csvReader.GetFieldHeaders();
+
+                foreach (string value in headers)
+                {
+                    LineSeries Serie = new LineSeries
+                    {
+                        LineStyle = LineStyle.Solid,
+                        Title = value
+                    };
+                    
+                    PlotModel.Series.Add(Serie);
+                    Legends.Add(new LegendInformation(PlotModel.InvalidatePlot) { Name = value, Serie = Serie, Display = true });
+                }
+
+                // X values start at 1 for the first data record, not 0.
+                int i = 0;
+
+                while (csvReader.ReadNextRecord())
+                {
+                    i++;
+                    // Series j holds column j because the header loop added the series in that
+                    // same order.
+                    for (int j = 0; j < fieldCount; j++)
+                    {
+                        string value = csvReader[j] == null ? "0" : csvReader[j];
+                        double realValue = Convert.ToDouble(value);
+
+                        ((LineSeries)PlotModel.Series[j]).Points.Add(new DataPoint(i, realValue));
+                    }
+                }
+
+                PlotModel.InvalidatePlot(true);
+            }
+        }
+
+        public ICommand LoadFile
+        {
+            get
+            {
+                return _LoadFile ?? (_LoadFile = new CommandHandler(() => readFile(), true));
+            }
+        }
+        
+
+        public string Name
+        {
+            get { return "Log viewer"; }
+        }
+    }
+}
