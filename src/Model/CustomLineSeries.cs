@@ -1,4 +1,3 @@
-using DalteNo.Converter;
 using OxyPlot.Series;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
@@ -16,7 +15,7 @@ namespace DalteNo.Model
             {
                 // FromRgb sets alpha to 255, so the brush is always opaque. Each read builds a new
                 // brush.
-                return new SolidColorBrush(Color.FromRgb(ActualSelectedColor.R, ActualSelectedColor.G, ActualSelectedColor.B));
+                return new SolidColorBrush(System.Windows.Media.Color.FromRgb(ActualColor.R, ActualColor.G, ActualColor.B));
             }
         }
     }

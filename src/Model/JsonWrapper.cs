@@ -1,4 +1,3 @@
-using DalteNo.DataModel;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

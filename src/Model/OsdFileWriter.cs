@@ -1,5 +1,3 @@
-using DalteNo.DataModel;
-using DalteNo.Utilities;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using LibUsbDotNet.DeviceNotify;
 using System;
 using System.Collections.Generic;
 using System.Management;
@@ -18,7 +17,6 @@ namespace DalteNo.Model
         /// Static, so every instance shares one timer and its Elapsed handlers.
         /// </summary>
         private static Timer myTimer = new Timer();
-        private readonly IDeviceNotifier _usbDeviceNotifier = DeviceNotifier.OpenDeviceNotifier();
         private static readonly Regex PidVidRegex = new Regex(@"VID_(?<vid>.*)\&.*PID_(?<pid>[^\\|\&]*)(?(\&)&MI_(?<mi>[^\\]*))", RegexOptions.IgnoreCase);
         private List<CustomSerialPort> serialPorts = new List<CustomSerialPort>();
         private const byte USB_TRANSFER_SHAKE = 0x90;

@@ -138,7 +138,7 @@ namespace DalteNo.ViewModel
 			get { return _tabItems; }
 			private set {
 				_tabItems = value;
-				RaisePropertyChanged("TabItems");
+				OnPropertyChanged("TabItems");
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace DalteNo.ViewModel
                 if (value != _selectedTab1)
                 {
                     _selectedTab1 = value;
-                    RaisePropertyChanged("SelectedTab1");
+                    OnPropertyChanged("SelectedTab1");
                 }
             }
         }

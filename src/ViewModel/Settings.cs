@@ -93,6 +93,7 @@ namespace DalteNo.ViewModel
             TabItems.Add((ReceiverOutputs)SimpleIoc.Default.GetInstance<ReceiverOutputs>(portName));
             TabItems.Add((General)SimpleIoc.Default.GetInstance<General>(portName));
             TabItems.Add((RadioModem)SimpleIoc.Default.GetInstance<RadioModem>(portName));
+            TabItems.Add((Beacon)SimpleIoc.Default.GetInstance<Beacon>(portName));
         }
 
         private void setupTX(CustomSerialPort serialPort)

@@ -2,7 +2,6 @@ using DalteNo.Model;
 using DalteNo.Model.Hardware;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Ioc;
-using LibUsbDotNet.Main;
 using OxyPlot;
 using OxyPlot.Axes;
 using OxyPlot.Series;

@@ -1,6 +1,6 @@
 using DalteNo.Model;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalteNo.ViewModel
 {

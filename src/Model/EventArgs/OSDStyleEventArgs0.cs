@@ -1,4 +1,3 @@
-using DalteNo.Model.OSD;
 using System;
 
 namespace DalteNo.Model.EventArgs

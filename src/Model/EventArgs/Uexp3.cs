@@ -1,5 +1,4 @@
 using System;
-using System.Windows.RightsManagement;
 
 namespace DalteNo.Model.EventArgs
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace DalteNo.Model.EventHandlerModel
+namespace DalteNo.Model.EventArgs
 {
         /// <summary>
         /// Alarm switches as bools plus two limits as ints.

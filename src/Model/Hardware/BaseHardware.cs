@@ -2,8 +2,6 @@ using System;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Threading;
-using static DalteNo.Helpers.GeneralTools;
-using DalteNo.Helpers;
 
 namespace DalteNo.Model.Hardware
 {

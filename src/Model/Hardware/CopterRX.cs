@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Threading;
 using DalteNo.ViewModel;
 using GalaSoft.MvvmLight;
-using Xceed.Wpf.Toolkit;
 using GalaSoft.MvvmLight.Command;
 using System.Collections;
 using System.Globalization;

@@ -193,7 +193,7 @@ namespace DalteNo.Model.Hardware {
                     OSDInformation info = positions.informations.FirstOrDefault(c => c.Name == prop.Name);
                     int size = 0;
                     // A hidden item is sent with size 0, whatever its font size.
-                    if (info.Visibil == Model.OSDInformation.Visible.off) {
+                    if (info.Visibil != Visibility.Visible) {
                         size = 0;
                     } else {
                         // On this page any font size other than Small or Medium is sent as 3.
@@ -244,7 +244,7 @@ namespace DalteNo.Model.Hardware {
                 if (positions.informations.FirstOrDefault(c => c.Name == prop.Name) != null) {
                     OSDInformation info = positions.informations.FirstOrDefault(c => c.Name == prop.Name);
                     int size = 0;
-                    if (info.Visibil == Model.OSDInformation.Visible.off) {
+                    if (info.Visibil != Visibility.Visible) {
                         size = 0;
                     } else {
                         // Unlike page 0, an unrecognised font size falls back to 1 here.
@@ -565,7 +565,7 @@ namespace DalteNo.Model.Hardware {
         private char fontsizeToChar(string name) {
             OSDPositions positions = SimpleIoc.Default.GetInstance<OSDPositions>(serialPort.getPortName());
             if (positions.informations.FirstOrDefault(c => c.Name == name) != null) {
-                if (positions.informations.First(c => c.Name == name).Visibil != Model.OSDInformation.Visible.off) {
+                if (positions.informations.First(c => c.Name == name).Visibil == Visibility.Visible) {
                     if (positions.informations.First(c => c.Name == name).FontSize == "Small") return (char)1;
                     else if (positions.informations.First(c => c.Name == name).FontSize == "Medium") return (char)2;
                     else if (positions.informations.First(c => c.Name == name).FontSize == "Large") return (char)3;

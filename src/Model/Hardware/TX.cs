@@ -1784,7 +1784,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 2;
+            rfArgs.uplinkBaud = 9600;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -1820,7 +1820,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = false;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 2;
+            rfArgs.uplinkBaud = 9600;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -1857,7 +1857,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 1;
+            rfArgs.uplinkBaud = 4800;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -1893,7 +1893,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = false;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 1;
+            rfArgs.uplinkBaud = 4800;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -1929,7 +1929,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 8;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 4;
+            rfArgs.uplinkBaud = 38400;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -1966,7 +1966,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = false;
             rfArgs.channelsTransmitted = 8;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 4;
+            rfArgs.uplinkBaud = 38400;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -2002,7 +2002,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 2;
+            rfArgs.uplinkBaud = 9600;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -2038,7 +2038,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 12;
             rfArgs.bidirBandwidth = "High";
-            rfArgs.uplinkBaud = 4;
+            rfArgs.uplinkBaud = 38400;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -2078,7 +2078,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = true;
             rfArgs.channelsTransmitted = 8;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 4;
+            rfArgs.uplinkBaud = 38400;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 
@@ -2117,7 +2117,7 @@ namespace DalteNo.Model.Hardware
             rfArgs.useBidir = false;
             rfArgs.channelsTransmitted = 8;
             rfArgs.bidirBandwidth = "Low";
-            rfArgs.uplinkBaud = 4;
+            rfArgs.uplinkBaud = 38400;
             rfArgs.useNarrowBand = ViewModelRf.narrowbandChecked;
             OnRfProtocol(rfArgs);
 

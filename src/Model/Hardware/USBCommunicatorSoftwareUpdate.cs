@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
-using LibUsbDotNet;
 using System.Windows.Controls;
-using ToastNotifications;
 using System.IO;
 using System.Windows;
 using DalteNo.Other;
