@@ -873,7 +873,7 @@ namespace DalteNo.Model.Hardware
             }
             else
             {
-                new Other.MessageBox("Failsafe is of wrong value! Somethings wrong").ShowDialog();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { new Other.MessageBox("Failsafe is of wrong value! Somethings wrong").ShowDialog(); }));
             }
 
             BeaconEventArg beacon = new BeaconEventArg();
@@ -909,7 +909,7 @@ namespace DalteNo.Model.Hardware
             int rfProt =input[37];
             if (rfProt != 1 & rfProt != 2 &rfProt != 3 &rfProt != 4)
             {
-                new Other.MessageBox("Something wrong in rfProtocol. Value out of bounds").ShowDialog();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { new Other.MessageBox("Something wrong in rfProtocol. Value out of bounds").ShowDialog(); }));
             }
 
             int beaconMode = input[40];
@@ -917,7 +917,7 @@ namespace DalteNo.Model.Hardware
             else if (beaconMode == 1) { beacon.mode = "Modulated"; }
             else
             {
-                new Other.MessageBox("Wrong value for beacon mode").ShowDialog();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { new Other.MessageBox("Wrong value for beacon mode").ShowDialog(); }));
             }
 
             OnBeacon(beacon);
@@ -932,7 +932,7 @@ namespace DalteNo.Model.Hardware
             else if (rfSelBand == 2) { OnRfSelBand("Ultra wideband"); }
             else
             {
-                new Other.MessageBox("Something wrong in RfSelBand").ShowDialog();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { new Other.MessageBox("Something wrong in RfSelBand").ShowDialog(); }));
             }
 
 

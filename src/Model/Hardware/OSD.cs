@@ -139,7 +139,7 @@ namespace DalteNo.Model.Hardware {
                     try {
                         saveConfig();
                     } catch (WrongInputException) {
-                        new Other.MessageBox("Something went wrong when trying to save positions").Show();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new Other.MessageBox("Something went wrong when trying to save positions").Show(); }));
                     }
                     return;
                 }

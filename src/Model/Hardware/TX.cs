@@ -1172,7 +1172,7 @@ namespace DalteNo.Model.Hardware
                 default:
                     rfProtocolEventArg.protocol = "Unexpected response";
 
-                    new MessageBox("Something wrong in recived rf protocol").ShowDialog();
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Something wrong in recived rf protocol").ShowDialog(); }));
                     break;
             }
 
@@ -1414,7 +1414,7 @@ namespace DalteNo.Model.Hardware
             }
             else
             {
-                new MessageBox("Something wrong in Bidir bandwidth").ShowDialog();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Something wrong in Bidir bandwidth").ShowDialog(); }));
                 rfProtocolEventArg.bidirBandwidth = "Error..";
             }
 

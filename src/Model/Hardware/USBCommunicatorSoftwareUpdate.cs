@@ -153,10 +153,12 @@ namespace DalteNo.Model.Hardware
 
         private void allOk()
         {
-            MessageBox newMsg = new MessageBox("Successfull update.");
-            newMsg.ShowDialog();
-            // ShowDialog blocks, so 100 is reported only after the dialog closes.
-            procent.Invoke(100);
+            // The dialog is built on the UI thread; 100 is reported only after it closes.
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                new MessageBox("Successfull update.").ShowDialog();
+                procent.Invoke(100);
+            }));
         }
 
         private void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
@@ -177,8 +179,7 @@ namespace DalteNo.Model.Hardware
                     // shown and no further frame is sent.
                     if (data[1] != (data[0] ^ 255))
                     {
-                        MessageBox newMsg = new MessageBox("An error in CRC was detected, please restart the update");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("An error in CRC was detected, please restart the update").ShowDialog(); }));
                         return;
                     }
 
@@ -200,8 +201,7 @@ namespace DalteNo.Model.Hardware
                     }
                     else if (data[0] == USB_TRANSFER_NACK)
                     {
-                        MessageBox newMsg = new MessageBox("Receiver refused update");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Receiver refused update").ShowDialog(); }));
                     }
                     else if (data[0] == USB_CRC_OK)
                     {
@@ -212,23 +212,19 @@ namespace DalteNo.Model.Hardware
                     else if (data[0] == USB_CRC_ERR)
                     {
                         // This branch only shows a message; no frame is sent from here.
-                        MessageBox newMsg = new MessageBox("Crc error, resending");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Crc error, resending").ShowDialog(); }));
                     }
                     else if (data[0] == USB_TRANSFER_CMD_CRC_ERR)
                     {
-                        MessageBox newMsg = new MessageBox("Crc error, resending2");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Crc error, resending2").ShowDialog(); }));
                     }
                     else if (data[0] == USB_FLASH_ERR)  
                     {
-                        MessageBox newMsg = new MessageBox("Error writing firmware");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Error writing firmware").ShowDialog(); }));
                     }
                     else
                     {
-                        MessageBox newMsg = new MessageBox("Communication error...");
-                        newMsg.ShowDialog();
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Communication error...").ShowDialog(); }));
                     }
                 }
            
