@@ -165,8 +165,9 @@ namespace DalteNo.Model.Hardware
         {
 
                 Queue<int> receivedData = new Queue<int>();
-                 // Drains everything currently buffered, so one event can carry a whole reply.
-                 while (serialPort._serialPort.BytesToRead > 0) 
+                 // Drains everything currently buffered and waits for the complement of a lone code
+                 // byte, so one event carries a whole reply.
+                 while (serialPort._serialPort.BytesToRead > 0 || receivedData.Count == 1) 
                  {
                     receivedData.Enqueue((int)(byte)serialPort._serialPort.ReadByte());
                 }
