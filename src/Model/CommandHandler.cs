@@ -1,33 +1,15 @@
 using System;
-using System.Windows.Input;
 
 namespace DalteNo.Model
 {
     /// <summary>
-    /// Runs an action when a bound control's command fires. Whether it can run is fixed when it is
-    /// made, so CanExecuteChanged is never raised.
+    /// Runs an action when a bound control's command fires; the command parameter is not used.
     /// </summary>
-    public class CommandHandler : ICommand
+    public class CommandHandler : CommandHandlerWithParameter
     {
-        private readonly Action _action;
-        private readonly bool _canExecute;
-
         public CommandHandler(Action action, bool canExecute)
+            : base(parameter => action(), canExecute)
         {
-            _action = action;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute;
-        }
-
-        public void Execute(object parameter)
-        {
-            _action();
         }
     }
 }

@@ -4,7 +4,8 @@ using System.Windows.Input;
 namespace DalteNo.Model
 {
     /// <summary>
-    /// Like CommandHandler, but hands the control's CommandParameter to the action.
+    /// Runs an action with the control's CommandParameter when a bound control's command fires.
+    /// Whether it can run is fixed when it is made, so CanExecuteChanged is never raised.
     /// </summary>
     public class CommandHandlerWithParameter : ICommand
     {
