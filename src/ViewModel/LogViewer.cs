@@ -1,11 +1,13 @@
 using DalteNo.Model;
 using GalaSoft.MvvmLight;
 using LumenWorks.Framework.IO.Csv;
+using Microsoft.Win32;
 using OxyPlot;
 using OxyPlot.Axes;
 using OxyPlot.Series;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Windows.Input;
 
@@ -33,9 +35,18 @@ namespace DalteNo.ViewModel
                 
         private void readFile()
         {
+            // The user picks the CSV log, as the Log page saves it; cancel reads nothing. A new
+            // file replaces the series and legends of the one shown before.
+            var openDialog = new OpenFileDialog { DefaultExt = ".csv", Filter = "MicroRx logs (.csv)|*.csv" };
+            if (openDialog.ShowDialog() != true)
+            {
+                return;
+            }
+            PlotModel.Series.Clear();
+            Legends.Clear();
             // The second argument makes the first line the header row. Each header becomes one
             // series and one legend entry, in column order.
-            using (CsvReader csvReader = new CsvReader(new StreamReader("C:\\Users\\operator\\Documents\\gps log\\LOG1.txt"), true))
+            using (CsvReader csvReader = new CsvReader(new StreamReader(openDialog.FileName), true))
             {
                 // Short rows give null for missing fields instead of throwing; the loop below
                 // plots those as 0.
@@ -67,7 +78,7 @@ namespace DalteNo.ViewModel
                     for (int j = 0; j < fieldCount; j++)
                     {
                         string value = csvReader[j] == null ? "0" : csvReader[j];
-                        double realValue = Convert.ToDouble(value);
+                        double realValue = Convert.ToDouble(value, CultureInfo.InvariantCulture);
 
                         ((LineSeries)PlotModel.Series[j]).Points.Add(new DataPoint(i, realValue));
                     }

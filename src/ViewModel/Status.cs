@@ -44,6 +44,11 @@ namespace DalteNo.ViewModel
                     return new Log(portName);
                 },
                 portName);
+                SimpleIoc.Default.Register<LogViewer>(() =>
+                {
+                    return new LogViewer();
+                },
+                portName);
                 SimpleIoc.Default.Register<RSSI>(() =>
                 {
                     // The RSSI view model subscribes to device events in its constructor, which
@@ -56,6 +61,7 @@ namespace DalteNo.ViewModel
                 // Tab order follows the order of these Add calls.
                 TabItems.Add((Gps)SimpleIoc.Default.GetInstance<Gps>(portName));
                 TabItems.Add((Log)SimpleIoc.Default.GetInstance<Log>(portName));
+                TabItems.Add((LogViewer)SimpleIoc.Default.GetInstance<LogViewer>(portName));
                 TabItems.Add((RSSI)SimpleIoc.Default.GetInstance<RSSI>(portName));
 
             }
@@ -122,11 +128,13 @@ namespace DalteNo.ViewModel
             {
                 SimpleIoc.Default.GetInstance<Gps>(portName).Cleanup();
                 SimpleIoc.Default.GetInstance<Log>(portName).Cleanup();
+                SimpleIoc.Default.GetInstance<LogViewer>(portName).Cleanup();
                 // Lets RSSI detach its device event handler before the registration goes away.
                 SimpleIoc.Default.GetInstance<RSSI>(portName).Cleanup();
 
                 SimpleIoc.Default.Unregister<Gps>(portName);
                 SimpleIoc.Default.Unregister<Log>(portName);
+                SimpleIoc.Default.Unregister<LogViewer>(portName);
                 SimpleIoc.Default.Unregister<RSSI>(portName);
             }
             else
