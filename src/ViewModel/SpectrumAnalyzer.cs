@@ -133,6 +133,7 @@ namespace DalteNo.ViewModel
 
 
             ((AreaSeries)PlotModel.Series[3]).Points.Clear();
+            ((AreaSeries)PlotModel.Series[3]).Points2.Clear();
             // Each point averages index i across all queued sweeps, so every queued sweep must be
             // at least this long. The lower edge at -300 fills the area down to the bottom of the
             // plot.
