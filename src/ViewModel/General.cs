@@ -309,8 +309,10 @@ namespace DalteNo.ViewModel
 
             usb.Id -= idUpdate;
             usb.FirmwareVersion -= FirmwareVersionUpdate;
+            usb.MinorFirmwareVersion -= Usb_MinorFirmwareVersion;
             usb.VoltCal -= VoltCalUpdate;
             usb.RfSelBand -= RfSelBandUpdate;
+            usb.Power -= Usb_Power;
 
             base.Cleanup();
 
