@@ -916,8 +916,9 @@ namespace DalteNo.Model.Hardware {
             // and ladder values are one byte each, up to offset 36.
             int messageIndex = 4;
             // Initializer members are assigned in the listed order, which keeps messageIndex in
-            // step with the byte layout. The multi-screen flag is bit 0 of byte 37, the same bit
-            // saveConfig sets. The call sign is ten raw bytes, each taken as one character.
+            // step with the byte layout. The multi-screen flag is bit 0 of byte 37 and the switch
+            // channel code its upper bits, as saveConfig packs them; byte 38 is skipped. The call
+            // sign is ten raw bytes, each taken as one character.
             EventArgs.OSDConfigEventArgs parameters = new EventArgs.OSDConfigEventArgs() {
                 versionNumber = message[messageIndex++] + message[messageIndex++] * 256,
                 whiteBrightness = message[messageIndex++] + message[messageIndex++] * 256,
@@ -947,7 +948,7 @@ namespace DalteNo.Model.Hardware {
                 altLadderHeight = message[messageIndex++],
                 SatsAutoHide = message[messageIndex++],
                 useMultiScreen = Convert.ToBoolean(message[messageIndex] % 2),
-                channelForMultiScreen = getPwmString(message[messageIndex += 2] >> 1),
+                channelForMultiScreen = getPwmString(message[(messageIndex += 2) - 2] >> 1),
                 callSigntimeoutShow = message[messageIndex++],
                 callSigntimeoutHide = message[messageIndex++],
                 callSign = ((char)message[messageIndex++]).ToString() +
