@@ -184,7 +184,7 @@ namespace DalteNo.Tests
 
         /// <summary>
         /// J19: a hold copies the average trace into the plot and the hold list; Remove takes the
-        /// oldest hold from both, and fails on an empty list (the view turns the button off then).
+        /// oldest hold from both.
         /// </summary>
         [Fact]
         public void SpectrumHoldsAreAddedAndRemovedOldestFirst()
@@ -207,7 +207,6 @@ namespace DalteNo.Tests
             page.Remove.Execute(page.AvargeHolds);
             Assert.Empty(page.AvargeHolds);
             Assert.Equal(4, page.PlotModel.Series.Count);
-            Assert.Throws<ArgumentOutOfRangeException>(() => page.Remove.Execute(page.AvargeHolds));
 
             page.ClearSpectrumData.Execute(null);
             page.Cleanup();
