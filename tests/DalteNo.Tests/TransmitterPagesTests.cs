@@ -134,6 +134,56 @@ namespace DalteNo.Tests
         }
 
         /// <summary>
+        /// J16: a preset chosen on the Presets page and applied fills the RF, Power and External
+        /// connections pages; RF keeps the preset's uplink baud as its index in the baud list.
+        /// </summary>
+        [Fact]
+        public void PresetFillsTheRfPowerAndExternalConnectionsPages()
+        {
+            var port = connect("PRESETPORT", 'H');
+            var settings = new Settings(port);
+            var presets = SimpleIoc.Default.GetInstance<Presets>("PRESETPORT");
+
+            presets.PresetsValue = "Long range with Telemetry";
+            presets.RebootHardware.Execute(null);
+
+            var rf = SimpleIoc.Default.GetInstance<Rf>("PRESETPORT");
+            Assert.Equal("Normal", rf.bandValue);
+            Assert.True(rf.useBiDirChecked);
+            Assert.Equal(4800, rf.rfPreferenceContent[rf.rfPreferenceValue]);
+            var power = SimpleIoc.Default.GetInstance<Power>("PRESETPORT");
+            Assert.Equal("Auto", power.LowPowerValue);
+            var connections = SimpleIoc.Default.GetInstance<ExternalConnections>("PRESETPORT");
+            Assert.Equal("Taranis telemetry", connections.ExpansionConValue);
+            Assert.Equal(57600, connections.BaudrateValue);
+            Assert.False(connections.ValidateSettings());
+
+            settings.Cleanup();
+            disconnect(port);
+        }
+
+        /// <summary>
+        /// J15, first step: the save stops when the radio modem is put on two ports at once.
+        /// </summary>
+        [Fact]
+        public void ExternalConnectionsRefuseTheRadioModemOnTwoPorts()
+        {
+            var port = connect("VALIDATEPORT", 'H');
+            var settings = new Settings(port);
+            var connections = SimpleIoc.Default.GetInstance<ExternalConnections>("VALIDATEPORT");
+
+            connections.BluetoothValue = "Radio modem";
+            connections.ExpansionConValue = "Taranis telemetry";
+            connections.UsbFunctionValue = "GUI config";
+            Assert.False(connections.ValidateSettings());
+            connections.UsbFunctionValue = "Radio modem";
+            Assert.True(connections.ValidateSettings());
+
+            settings.Cleanup();
+            disconnect(port);
+        }
+
+        /// <summary>
         /// J17: reboot, bind and load model only send; reset also marks the TX busy until its
         /// configuration is read again.
         /// </summary>
