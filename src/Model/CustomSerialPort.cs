@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Text;
 
@@ -79,7 +80,14 @@ namespace DalteNo.Model
         {
             if (_serialPort.IsOpen)
             {
-                _serialPort.Write(data);
+                try
+                {
+                    _serialPort.Write(data);
+                }
+                catch (IOException)
+                {
+                    // The device is gone (unplugged); USBConnector closes its tab on its next scan.
+                }
             }
         }
 
@@ -87,7 +95,14 @@ namespace DalteNo.Model
         {
             if (_serialPort.IsOpen)
             {
-                _serialPort.Write(buffer, offset, count);
+                try
+                {
+                    _serialPort.Write(buffer, offset, count);
+                }
+                catch (IOException)
+                {
+                    // The device is gone (unplugged); USBConnector closes its tab on its next scan.
+                }
             }
         }
 
