@@ -604,7 +604,7 @@ namespace DalteNo.Model.Hardware
                         int lattemp_gr;
                         int lattemp_min;
                         lattemp_gr = lat / 10000;
-                        lattemp_min = lat % 10000;
+                        lattemp_min = Math.Abs(lat % 10000);
 
                         //LON
                         int lon;
@@ -612,7 +612,7 @@ namespace DalteNo.Model.Hardware
                         int lontemp_gr;
                         int lontemp_min;
                         lontemp_gr = lon / 10000;
-                        lontemp_min = lon % 10000;
+                        lontemp_min = Math.Abs(lon % 10000);
 
                         int newlat;
                         int newlon;
@@ -731,8 +731,8 @@ namespace DalteNo.Model.Hardware
             int lonTemp = message[13] * 256 * 256 * 256 + message[14] * 256 * 256 + message[15] * 256 + message[16];
 
 
-            int lon_min = lonTemp % 10000;
-            int lat_min = latTemp % 10000;
+            int lon_min = Math.Abs(lonTemp % 10000);
+            int lat_min = Math.Abs(latTemp % 10000);
             int lonTempDeg = lonTemp / 10000;
             int latTempDeg = latTemp / 10000;
             int lon = lonTempDeg / 600 * 1000 + (lonTempDeg % 600 / 60) * 100 + (lonTempDeg % 600) % 60 ;
