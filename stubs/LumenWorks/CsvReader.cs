@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using CsvHelper.Configuration;
 
 namespace LumenWorks.Framework.IO.Csv
 {
@@ -17,17 +18,17 @@ namespace LumenWorks.Framework.IO.Csv
         private readonly CsvHelper.CsvParser parser;
         private readonly string[] headers = new string[0];
         private string[] record;
-        private bool firstRecordPending;
 
+        /// <summary>
+        /// Reads the header record; unquoted fields are trimmed, as the package does.
+        /// </summary>
         public CsvReader(TextReader reader, bool hasHeaders)
         {
-            parser = new CsvHelper.CsvParser(reader, CultureInfo.InvariantCulture);
+            parser = new CsvHelper.CsvParser(reader, new CsvConfiguration(CultureInfo.InvariantCulture) { TrimOptions = TrimOptions.Trim });
             if (parser.Read())
             {
-                record = parser.Record;
-                FieldCount = record.Length;
-                headers = hasHeaders ? record : new string[FieldCount];
-                firstRecordPending = !hasHeaders;
+                headers = parser.Record;
+                FieldCount = headers.Length;
             }
         }
 
@@ -40,16 +41,8 @@ namespace LumenWorks.Framework.IO.Csv
             return headers;
         }
 
-        /// <summary>
-        /// Moves to the next record; a record read to count the fields without headers comes first.
-        /// </summary>
         public bool ReadNextRecord()
         {
-            if (firstRecordPending)
-            {
-                firstRecordPending = false;
-                return true;
-            }
             if (!parser.Read())
             {
                 record = null;
