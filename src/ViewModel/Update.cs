@@ -162,6 +162,7 @@ namespace DalteNo.ViewModel
             if (result == true)
             {
                 active = false;
+                SelectedPath = dlg.FileName;
                 // The upload starts only when the user confirms a file.
                 usb.uploadFile(dlg.FileName);
             }
