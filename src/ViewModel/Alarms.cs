@@ -1,8 +1,5 @@
-using DalteNo.Model;
 using DalteNo.Model.EventArgs;
-using DalteNo.Model.Hardware;
 using GalaSoft.MvvmLight.Ioc;
-using System.Collections.ObjectModel;
 
 namespace DalteNo.ViewModel
 {

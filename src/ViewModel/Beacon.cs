@@ -1,4 +1,3 @@
-using DalteNo.Model;
 using DalteNo.Model.EventArgs;
 using DalteNo.Model.Hardware;
 using GalaSoft.MvvmLight.Ioc;

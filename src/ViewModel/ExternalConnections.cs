@@ -1,6 +1,5 @@
 using DalteNo.Model;
 using DalteNo.Model.EventArgs;
-using DalteNo.Model.Hardware;
 using GalaSoft.MvvmLight.Ioc;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,8 +1,5 @@
-using DalteNo.Model;
 using DalteNo.Model.EventArgs;
-using DalteNo.Model.Hardware;
 using GalaSoft.MvvmLight.Ioc;
-using System;
 using System.Collections.ObjectModel;
 
 namespace DalteNo.ViewModel
@@ -16,11 +13,6 @@ namespace DalteNo.ViewModel
     {
         private string portName;
 
-        /// <summary>
-        /// The uplink bauds in the order of their index, as TX.SaveSettings maps them.
-        /// </summary>
-        private static readonly int[] uplinkBauds = { 2400, 4800, 9600, 19200, 38400, 57600, 80000, 115200, 200000 };
-
         public Rf(string portName)
         {
             this.portName = portName;
@@ -28,6 +20,9 @@ namespace DalteNo.ViewModel
             tx.Rf += rfUpdate;
         }
 
+        /// <summary>
+        /// The uplink bauds in the order of their index, as TX.SaveSettings maps them.
+        /// </summary>
         public ObservableCollection<int> rfPreferenceContent { get; private set; } = new ObservableCollection<int> { 2400, 4800, 9600, 19200, 38400, 57600, 80000, 115200, 200000 };
         public ObservableCollection<int> transChannelsContent { get; private set; } = new ObservableCollection<int> { 8, 12 };
         public ObservableCollection<string> bandContent { get; private set; } = new ObservableCollection<string> { "Normal", "Wideband", "Ultra wideband" };
@@ -163,7 +158,7 @@ namespace DalteNo.ViewModel
             useBiDirChecked = arg.useBidir;
             transChannelsValue = arg.channelsTransmitted;
             bandwidthValue = arg.bidirBandwidth;
-            rfPreferenceValue = Array.IndexOf(uplinkBauds, arg.uplinkBaud);
+            rfPreferenceValue = rfPreferenceContent.IndexOf(arg.uplinkBaud);
             narrowbandChecked = arg.useNarrowBand;
         }
 
