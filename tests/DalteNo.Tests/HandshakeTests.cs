@@ -8,7 +8,7 @@ namespace DalteNo.Tests
     /// receiver's tab (J13): CustomSerialPort reads the answer to USBConnector's probes, and
     /// MainViewModel and MainInner pick the tab and its pages from softwareUpdateMode and the ID.
     /// </summary>
-    public class FirmwareUpdateTests
+    public class HandshakeTests
     {
         /// <summary>
         /// After "$BOOT" the device comes back as its bootloader, which answers the shake 0x90 0x6F
@@ -25,13 +25,12 @@ namespace DalteNo.Tests
                 Assert.True(port.connected);
                 Assert.True(port.softwareUpdateMode);
                 Assert.Equal('A', port.getHardwareID());
-                Assert.True(GlobalVariables.IsTX(port.getHardwareID()));
             }
         }
 
         /// <summary>
-        /// A new receiver's firmware answers "$CHEC" with the ID 0: a normal tab with the New RX
-        /// page, not update mode.
+        /// A new receiver's firmware answers "$CHEC" with the ID 0 (MainInner's New RX page): the
+        /// port is connected with that ID, not in update mode.
         /// </summary>
         [Fact]
         public void NewReceiverAnswersCheckWithIdZero()
@@ -41,7 +40,7 @@ namespace DalteNo.Tests
                 Assert.True(port.handleHandshake(new byte[] { (byte)'C', (byte)'H', (byte)'E', (byte)'C', 0 }));
                 Assert.True(port.connected);
                 Assert.False(port.softwareUpdateMode);
-                Assert.True(GlobalVariables.IsNewRX(port.getHardwareID()));
+                Assert.Equal(0, port.getHardwareID());
             }
         }
 

@@ -31,8 +31,8 @@ namespace DalteNo.Tests
         }
 
         /// <summary>
-        /// J3: asking a receiver for its configuration marks it busy (MainInner disables its pages)
-        /// until the stabilization reply makes it available; a "DummyPort" receiver asks nothing.
+        /// J3: asking a receiver for its configuration marks it busy (MainInner disables its
+        /// pages); a "DummyPort" receiver asks nothing.
         /// </summary>
         [Fact]
         public void GetConfigMarksTheReceiverBusy()

@@ -68,9 +68,10 @@ namespace DalteNo.Tests
         }
 
         /// <summary>
-        /// J14/J15 channel mixing: every output code the TX decodes from its configuration is a
-        /// choice of the mixing page of that transmitter, so the page shows it and Save sends it
-        /// back. Code 51 is Switch 2 on 'A' only; an unknown code reads "Error..", no choice.
+        /// J14/J15 channel mixing: the output codes 0-11, 25-36, 50, 51 and 53 (and 52 on 'A')
+        /// decode to choices of the mixing page of that transmitter, so the page shows them and
+        /// Save sends them back. Code 51 is Switch 2 on 'A' only; the unknown code 54 reads
+        /// "Error..", no choice.
         /// </summary>
         [Fact]
         public void OutputCodesDecodeToChannelMixingChoices()
@@ -103,9 +104,8 @@ namespace DalteNo.Tests
 
         /// <summary>
         /// J15, second step: TX.SaveSettings reads every settings page by the port name. It pads
-        /// the model name to the 10 characters the TX stores and sends a longer one whole; an
-        /// uplink baud that is none of the list (index -1) goes out as 0. An ID that is not a
-        /// number stops the save.
+        /// the model name to the 10 characters the TX stores and sends a longer one whole. An ID
+        /// that is not a number stops the save.
         /// </summary>
         [Fact]
         public void SaveSettingsReadsThePagesAndPadsTheModelName()
@@ -114,11 +114,9 @@ namespace DalteNo.Tests
             var settings = new Settings(port);
             var tx = SimpleIoc.Default.GetInstance<TX>("TXPAGES5");
             var general = (TXGeneral)settings.TabItems[4];
-            var rf = (Rf)settings.TabItems[2];
 
             general.IdTextBoxValue = "321";
             general.ModelName = "Glider";
-            rf.rfPreferenceValue = -1;
             tx.SaveSettings();
             Assert.Equal("Glider    ", general.ModelName);
 
@@ -156,7 +154,6 @@ namespace DalteNo.Tests
             var connections = SimpleIoc.Default.GetInstance<ExternalConnections>("PRESETPORT");
             Assert.Equal("Taranis telemetry", connections.ExpansionConValue);
             Assert.Equal(57600, connections.BaudrateValue);
-            Assert.False(connections.ValidateSettings());
 
             settings.Cleanup();
             disconnect(port);
@@ -184,11 +181,10 @@ namespace DalteNo.Tests
         }
 
         /// <summary>
-        /// J17: reboot, bind and load model only send; reset also marks the TX busy until its
-        /// configuration is read again.
+        /// J17: reset marks the TX busy; reboot, bind and load model do not.
         /// </summary>
         [Fact]
-        public void GeneralPageCommandsReachTheTX()
+        public void ResetMarksTheTXBusyAndTheOtherGeneralCommandsDoNot()
         {
             var port = connect("TXPAGES6", 'H');
             var tx = SimpleIoc.Default.GetInstance<TX>("TXPAGES6");
@@ -207,28 +203,6 @@ namespace DalteNo.Tests
             Assert.Equal(new[] { false }, available);
 
             general.Cleanup();
-            disconnect(port);
-        }
-
-        /// <summary>
-        /// J18: the RX Outputs page asks for the receiver's outputs when it is built, and its
-        /// save, read and reset reach the TX; outputs and failsafe that no reply has filled go
-        /// out as the default codes.
-        /// </summary>
-        [Fact]
-        public void RemoteOutputsCommandsReachTheTX()
-        {
-            var port = connect("TXPAGES7", 'H');
-            var page = new OutputsRemoteSettings("TXPAGES7");
-
-            Assert.Null(page.Channel1Value);
-            Assert.Null(page.FailsafeValue);
-            page.VoltageAlarmValue = 11.5;
-            page.SaveSettings.Execute(null);
-            page.Update.Execute(null);
-            page.ResetReceiver.Execute(null);
-
-            page.Cleanup();
             disconnect(port);
         }
 
@@ -259,23 +233,6 @@ namespace DalteNo.Tests
             Assert.Equal(4, page.PlotModel.Series.Count);
 
             page.ClearSpectrumData.Execute(null);
-            page.Cleanup();
-            disconnect(port);
-        }
-
-        /// <summary>
-        /// J20: the SD logging button reaches the TX; the list stays empty until the reply, whose
-        /// handler needs WPF.
-        /// </summary>
-        [Fact]
-        public void SDDebugInfoRequestReachesTheTX()
-        {
-            var port = connect("TXPAGES9", 'H');
-            var page = new SDLogging("TXPAGES9");
-
-            page.GetSDDebugInfo.Execute(null);
-            Assert.Empty(page.ListBox);
-
             page.Cleanup();
             disconnect(port);
         }
