@@ -78,17 +78,8 @@ namespace DalteNo.Model
 
         public void SendData(string data)
         {
-            if (_serialPort.IsOpen)
-            {
-                try
-                {
-                    _serialPort.Write(data);
-                }
-                catch (IOException)
-                {
-                    // The device is gone (unplugged); USBConnector closes its tab on its next scan.
-                }
-            }
+            byte[] buffer = _serialPort.Encoding.GetBytes(data);
+            SendData(buffer, 0, buffer.Length);
         }
 
         public void SendData(byte[] buffer, int offset, int count)
