@@ -310,22 +310,16 @@ namespace DalteNo.Model.Hardware
         #region Incomming data handling
 
         /// <summary>
-        /// Each DataReceived call is handled as one message: all bytes readable at that moment form
-        /// the frame. Frames under 4 bytes are dropped.
+        /// A reply is handled once it has arrived in full (readReply), however many DataReceived
+        /// calls bring it; all bytes readable at that moment form the frame.
         /// </summary>
         protected override void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
 
-            int[] data;
-            Queue<int> InputQueue = new Queue<int>();
-            while (serialPort._serialPort.IsOpen && serialPort._serialPort.BytesToRead > 0)
-            {
-                InputQueue.Enqueue((byte)serialPort._serialPort.ReadByte());
-            }
+            int[] data = readReply();
             if (serialPort._serialPort.IsOpen)
             {
-                data = InputQueue.ToArray();
-                if (data.Length >= 4)
+                if (data != null)
                 {
                     // The first four bytes form an ASCII tag, for example 'C','O','N','F' becomes
                     // "CONF". Unknown tags and the empty cases below are ignored.
@@ -389,6 +383,28 @@ namespace DalteNo.Model.Hardware
                     }
                 }
 
+            }
+        }
+
+        /// <summary>
+        /// The bytes each handler reads: LOGG four 32-byte entries, CONF up to the power bytes 57
+        /// and 58, GEST the mix bytes up to 15, RSSI the signal strength at 17, SPEE 20 bins from 5,
+        /// GPSS up to the latitude at 20 (the sensor values are read only when 33 bytes came), LOGZ
+        /// and RMGR their values at 4 to 6 and 4 to 7. The other replies are their tag alone.
+        /// </summary>
+        protected override int replyLength(string tag, int[] reply)
+        {
+            switch (tag)
+            {
+                case "LOGG": return 132;
+                case "CONF": return 59;
+                case "GEST": return 16;
+                case "RSSI": return 18;
+                case "SPEE": return 25;
+                case "GPSS": return 21;
+                case "LOGZ": return 7;
+                case "RMGR": return 8;
+                default: return 4;
             }
         }
 

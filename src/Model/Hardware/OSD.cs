@@ -81,19 +81,14 @@ namespace DalteNo.Model.Hardware {
         }
 
         /// <summary>
-        /// Runs on the thread SerialPort raises DataReceived on, not the UI thread. Everything
-        /// buffered at that moment is taken as one message, starting with its four-letter id.
+        /// Runs on the thread SerialPort raises DataReceived on, not the UI thread. A message is
+        /// taken once it has arrived in full (readReply), starting with its four-letter id.
         /// </summary>
         protected override void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e) {
-            Queue<int> message = new Queue<int>();
-            // Stops if the port closes while reading, since ReadByte throws on a closed port.
-            while (serialPort._serialPort.IsOpen && serialPort._serialPort.BytesToRead > 0) {
-                message.Enqueue((byte)serialPort._serialPort.ReadByte());
-            }
-            int[] _arr = message.ToArray();
+            int[] _arr = readReply();
 
-            // Anything shorter than the four-byte id is dropped without effect.
-            if (_arr.Length < 4) {
+            // Until then nothing is handled; the bytes wait for the rest of the message.
+            if (_arr == null) {
                 return;
             }
 
@@ -166,6 +161,25 @@ namespace DalteNo.Model.Hardware {
                 ScreenNumber?.Invoke(this, _arr[4]);
                 return;
             }
+        }
+
+        /// <summary>
+        /// The bytes each handler reads: the settings up to the call sign's last byte at 50, a
+        /// position page 14 items of 4 bytes from 5 (page 2: 9 items), a style page 28 items of 2
+        /// bytes from 5 (page 1: 9 items), and the page or screen byte 4 of SAPO, SAST and GESC.
+        /// </summary>
+        protected override int replyLength(string tag, int[] reply) {
+            int page = reply.Length > 4 ? reply[4] : -1;
+            if (tag == "GECO") {
+                return 51;
+            } else if (tag == "GEPO" || tag == "GEPE") {
+                return page == 2 ? 41 : 61;
+            } else if (tag == "GEST") {
+                return page == 1 ? 23 : 61;
+            } else if (tag == "SAPO" || tag == "SAST" || tag == "GESC") {
+                return 5;
+            }
+            return 4;
         }
 
         /// <summary>

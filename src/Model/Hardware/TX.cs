@@ -175,19 +175,13 @@ namespace DalteNo.Model.Hardware
 
         protected override void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // Everything buffered when the event fires is read as one message and keyed by its
-            // first four bytes, read as ASCII. Unknown headers are ignored.
-            var queue = new Queue<int>();
+            // A message is read once it has arrived in full (readReply), however many events bring
+            // it, and keyed by its first four bytes, read as ASCII. Unknown headers are ignored.
+            int[] ReceivedData = readReply();
 
-            while (serialPort._serialPort.BytesToRead > 0)
-            {
-                queue.Enqueue(serialPort._serialPort.ReadByte());
-            }
-            int[] ReceivedData = queue.ToArray();
-
-            // Shorter input cannot hold a header and is dropped. Each handler below also expects
-            // enough bytes for its highest fixed offset, or indexing throws.
-            if (ReceivedData.Length < 4)
+            // Until then there is nothing to handle: each handler below reads up to the length
+            // replyLength gives for its header.
+            if (ReceivedData == null)
             {
                 return;
             }
@@ -256,6 +250,25 @@ namespace DalteNo.Model.Hardware
 
 
 
+            }
+        }
+
+        /// <summary>
+        /// The bytes each handler reads: BIPA up to yaw at 24, SPEE 20 values from 5, CONF up to
+        /// the minor version at 65, MIRQ the voltage limit at 13 and 14, SDIN fifteen 32-bit values
+        /// from 4, RSSI the signal strength at 17. The other messages are their header alone.
+        /// </summary>
+        protected override int replyLength(string tag, int[] reply)
+        {
+            switch (tag)
+            {
+                case "BIPA": return 25;
+                case "SPEE": return 25;
+                case "CONF": return 66;
+                case "MIRQ": return 15;
+                case "SDIN": return 60;
+                case "RSSI": return 18;
+                default: return 4;
             }
         }
 
