@@ -128,14 +128,16 @@ namespace DalteNo.Model.Hardware
             byteArray[0] = USB_TRANSFER_NEXT;
             byteArray[1] = (byte)(USB_TRANSFER_NEXT ^ 255);
             // The block checksum starts at 255 and XORs in all 16 data bytes. The frame is code,
-            // complement, 16 data bytes and checksum, 19 bytes in all.
+            // complement, 16 data bytes and checksum, 19 bytes in all. The last block of a file
+            // whose length is no multiple of 16 is filled up with 0xFF, as erased flash reads.
             byteArray[18] = 255;
             for (int i = 2; i < 18; i++)
             {
-                byteArray[i] = firmwareStore[j + (i - 2)];
+                byteArray[i] = j + (i - 2) < firmwareStore.Length ? firmwareStore[j + (i - 2)] : (byte)0xFF;
                 byteArray[18] = Convert.ToByte(byteArray[18] ^ byteArray[i]);
             }
-            // The offset advances before the reply, so the next CRC_OK sends the following block.
+            // The offset advances before the reply, so the next CRC_OK sends the following block
+            // and a CRC_ERR steps back to send this one again.
             j += 16;
             
             serialPort.SendData(byteArray, 0, 19);
@@ -212,8 +214,10 @@ namespace DalteNo.Model.Hardware
                     }
                     else if (data[0] == USB_CRC_ERR)
                     {
-                        // This branch only shows a message; no frame is sent from here.
+                        // The device refused the previous block: it is sent again.
                         Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Crc error, resending").ShowDialog(); }));
+                        j -= 16;
+                        transferFirmware();
                     }
                     else if (data[0] == USB_TRANSFER_CMD_CRC_ERR)
                     {
