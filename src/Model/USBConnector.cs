@@ -35,7 +35,7 @@ namespace DalteNo.Model
             // time.
             myTimer.Interval = 50; // 1000 ms is one second
             // Initial scan so ports present at startup are tracked before the timer runs.
-            checkForNewHardware(getPortNames());
+            checkForNewHardware(getPortNames() ?? new List<String>());
         }
         public void StartTimer()
         {
@@ -53,20 +53,27 @@ namespace DalteNo.Model
         }
 
         /// <summary>
-        /// The timer stays stopped during the whole scan so ticks on pool threads cannot overlap
-        /// and modify serialPorts concurrently.
+        /// The timer stays stopped during the whole scan so ticks on pool threads cannot overlap,
+        /// and the scan holds serialPorts, so a reboot or Cleanup on another thread waits for it.
+        /// A failed port query skips the added and removed checks.
         /// </summary>
         private void MyTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            myTimer.Stop();
-            List<String> portNames = getPortNames();
-            checkForNewHardware(portNames);
-            checkForHardwareDC(portNames);
-            checkForFailedConnections();
-
-            if (!myTimer.Enabled)
+            lock (serialPorts)
             {
-                myTimer.Start();
+                myTimer.Stop();
+                List<String> portNames = getPortNames();
+                if (portNames != null)
+                {
+                    checkForNewHardware(portNames);
+                    checkForHardwareDC(portNames);
+                }
+                checkForFailedConnections();
+
+                if (!myTimer.Enabled)
+                {
+                    myTimer.Start();
+                }
             }
         }
 
@@ -129,8 +136,7 @@ namespace DalteNo.Model
         }
 
         /// <summary>
-        /// A failed WMI query yields an empty list, and every tracked port is then reported
-        /// removed.
+        /// Every tracked port missing from the list is reported removed.
         /// </summary>
         private void checkForHardwareDC(List<String> portNames)
         {
@@ -192,6 +198,8 @@ namespace DalteNo.Model
             }
             catch (ManagementException)
             {
+                // The query failed: null, so that no tracked port is taken for unplugged.
+                return null;
             }
             return portNames;
         }
@@ -201,62 +209,76 @@ namespace DalteNo.Model
         /// </summary>
         public void rebootForFirmwareUpdate(string portName)
         {
-            myTimer.Stop();
-            OnSerialPortNameRemoved(portName);
-            serialPorts.Find(x => x.getPortName() == portName).putInSoftwareUpdateMode();
-
-            while (serialPorts.Find(x => x.getPortName() == portName)._serialPort.BytesToWrite > 0) ;//wait for commands to be sent
-
-            serialPorts.Find(x => x.getPortName() == portName).Cleanup();
-            serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
-            if (!myTimer.Enabled)
+            lock (serialPorts)
             {
-                myTimer.Start();
+                myTimer.Stop();
+                OnSerialPortNameRemoved(portName);
+                serialPorts.Find(x => x.getPortName() == portName).putInSoftwareUpdateMode();
+
+                while (serialPorts.Find(x => x.getPortName() == portName)._serialPort.BytesToWrite > 0) ;//wait for commands to be sent
+
+                serialPorts.Find(x => x.getPortName() == portName).Cleanup();
+                serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
+                if (!myTimer.Enabled)
+                {
+                    myTimer.Start();
+                }
             }
         }
 
         public void removeAfterFirmwareUpdate(string portName)
         {
-            myTimer.Stop();
-            // The suffix matches the name reported for ports in update mode.
-            OnSerialPortNameRemoved(portName + "softwareUpdate");
-            serialPorts.Find(x => x.getPortName() == portName).Cleanup();
-            serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
-            if (!myTimer.Enabled)
+            lock (serialPorts)
             {
-                myTimer.Start();
+                myTimer.Stop();
+                // The suffix matches the name reported for ports in update mode.
+                OnSerialPortNameRemoved(portName + "softwareUpdate");
+                serialPorts.Find(x => x.getPortName() == portName).Cleanup();
+                serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
+                if (!myTimer.Enabled)
+                {
+                    myTimer.Start();
+                }
             }
         }
 
         public void reboot(String portName)
         {
-            myTimer.Stop();
-            OnSerialPortNameRemoved(portName);
-            serialPorts.Find(x => x.getPortName() == portName).SendData("$REBO");
-
-            while (serialPorts.Find(x => x.getPortName() == portName)._serialPort.BytesToWrite > 0) ;//wait for commands to be sent
-
-            serialPorts.Find(x => x.getPortName() == portName).Cleanup();
-            serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
-            if (!myTimer.Enabled)
+            lock (serialPorts)
             {
-                myTimer.Start();
+                myTimer.Stop();
+                OnSerialPortNameRemoved(portName);
+                serialPorts.Find(x => x.getPortName() == portName).SendData("$REBO");
+
+                while (serialPorts.Find(x => x.getPortName() == portName)._serialPort.BytesToWrite > 0) ;//wait for commands to be sent
+
+                serialPorts.Find(x => x.getPortName() == portName).Cleanup();
+                serialPorts.Remove(serialPorts.Find(x => x.getPortName() == portName));
+                if (!myTimer.Enabled)
+                {
+                    myTimer.Start();
+                }
             }
         }
 
         /// <summary>
-        /// The timer is left stopped; StartTimer must be called to resume scanning.
+        /// Unhooks this connector from the shared timer and leaves the timer stopped; a new
+        /// connector's StartTimer resumes scanning.
         /// </summary>
         public void Cleanup()
         {
-            myTimer.Stop();
-
-            // Clean up each serial port
-            foreach (CustomSerialPort serialPort in serialPorts)
+            lock (serialPorts)
             {
-                serialPort.Dispose(); // Ensure each CustomSerialPort is disposed of properly
+                myTimer.Stop();
+                myTimer.Elapsed -= MyTimer_Elapsed;
+
+                // Clean up each serial port
+                foreach (CustomSerialPort serialPort in serialPorts)
+                {
+                    serialPort.Dispose(); // Ensure each CustomSerialPort is disposed of properly
+                }
+                serialPorts.Clear();
             }
-            serialPorts.Clear();
         }
     }
 }
