@@ -522,7 +522,8 @@ namespace DalteNo.Model.Hardware
                 File.WriteAllLines(filename, headerString, Encoding.UTF8);
             }
             
-            using (StreamWriter sw = new StreamWriter(filename, true, Encoding.UTF8))
+            StreamWriter sw = new StreamWriter(filename, true, Encoding.UTF8);
+            try
             {
                 // After the 4-byte tag, each frame holds four entries of 32 bytes, with entry i
                 // starting at 4 + i*32. The last entry reads up to index 131, so a LOGG frame must
@@ -547,6 +548,9 @@ namespace DalteNo.Model.Hardware
                         tempString = filenameOriginal.Remove(filenameOriginal.Length - 4);
                         filename = tempString + Convert.ToString(fileNumber) + ".csv";
                         File.WriteAllLines(filename, headerString, Encoding.UTF8);
+                        // The rest of this frame goes to the new file.
+                        sw.Dispose();
+                        sw = new StreamWriter(filename, true, Encoding.UTF8);
 
                     newLogLineCount = 0;
                     dateTimeDetected = 0;
@@ -711,6 +715,10 @@ namespace DalteNo.Model.Hardware
                 // through the dispatcher because this handler runs on the serial port's event
                 // thread.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$NEXL"); }));
+            }
+            finally
+            {
+                sw.Dispose();
             }
             
         }
@@ -1170,7 +1178,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void stopGpsDataStream()
         {
-            String messageToSend = "$SPEC0";
+            String messageToSend = "$GPSD0";
             Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
         }
 
@@ -1397,9 +1405,10 @@ namespace DalteNo.Model.Hardware
 
             var general = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.General>(serialPort.getPortName());
             String produktID = general.IdTextBoxValue;
-            // IdTextBoxValue must parse as an int. A FormatException here is not the
-            // WrongInputException that saveSettings catches.
-            int produktIDInt = int.Parse(produktID);
+            // IdTextBoxValue must parse as an int; other text is the WrongInputException that
+            // saveSettings catches.
+            int produktIDInt;
+            if (!int.TryParse(produktID, out produktIDInt)) throw new WrongInputException("Id is not a number");
             // Decimal split: id 1234 is sent as 12 and 34.
             messageToSend += (char)(produktIDInt / 100);
             messageToSend += (char)(produktIDInt % 100);
@@ -1474,10 +1483,15 @@ namespace DalteNo.Model.Hardware
                     }
             }
             String rfband = general.RfbandValue;
-            // Only "Normal" encodes as 1. Every other band text is sent as 0.
+            // The codes loadConfiguration reads: "Normal" is 1, "Ultra wideband" 2, and every
+            // other band text is sent as 0.
             if (rfband == "Normal")
             {
                 messageToSend += Convert.ToChar(1);
+            }
+            else if (rfband == "Ultra wideband")
+            {
+                messageToSend += Convert.ToChar(2);
             }
             else
             {
@@ -1601,6 +1615,10 @@ namespace DalteNo.Model.Hardware
             fileNumber = 0;
             logLineCount = 0;
             newLogLineCount = 0;
+            startedOnNewLogfile = false;
+            dateTimeDetected = 0;
+            dateStamp = 0;
+            timeStamp = 0;
             dateStampdetNum = 0;
             loggingSeconds = 0;
             loggingMinutes = 0;
@@ -1805,6 +1823,9 @@ namespace DalteNo.Model.Hardware
             RSSI =  null;
             RfSelBand =  null;
             Stabilization =  null;
+            MinorFirmwareVersion = null;
+            UEXP3 = null;
+            Power = null;
 
         }
     }
