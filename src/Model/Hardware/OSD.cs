@@ -46,6 +46,8 @@ namespace DalteNo.Model.Hardware {
         /// </summary>
         public void getConfig() {
             Available?.Invoke(this, false);
+            // A reload after LOFA keeps the one Tick handler.
+            TimerForFirstUse.Tick -= TimerForFirstUse_Tick;
             TimerForFirstUse.Tick += TimerForFirstUse_Tick;
             serialPort.SendData("$GECO");
             TimerForFirstUse.Start();

@@ -245,7 +245,15 @@ namespace DalteNo.Model.Hardware
                 // main $MIXX settings go out only after it arrives, so external connections are
                 // always written before the rest.
                 case "TPSB":
-                    SaveSettings();
+                    try
+                    {
+                        SaveSettings();
+                    }
+                    catch (FormatException)
+                    {
+                        // The ID on the general page is not a whole number; nothing is saved.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Something wrong in Id").ShowDialog(); }));
+                    }
                     break;
 
 
@@ -968,6 +976,10 @@ namespace DalteNo.Model.Hardware
                     return (char) 63;
                 case "Vector Open Telm":
                     return (char) 65;
+                case "Not connected":
+                    return (char) 66;
+                case "DalteNo OSD":
+                    return (char) 67;
                 // An unlisted label is sent as 0, the same code as "Channel 1".
                 default:
                     return (char) 0;
@@ -979,7 +991,9 @@ namespace DalteNo.Model.Hardware
         {
             OnAvailable(false);
             // ConfigurationLoaded is not cleared here. The tick resends $GetC only while it is
-            // false and stops the timer once it is true.
+            // false and stops the timer once it is true. A later call (after MOLO or REST) keeps
+            // the one Tick handler.
+            TimerForFirstUse.Tick -= TimerForFirstUse_Tick;
             TimerForFirstUse.Tick += TimerForFirstUse_Tick;
             serialPort.SendData("$GetC");
             TimerForFirstUse.Start();
@@ -1780,6 +1794,8 @@ namespace DalteNo.Model.Hardware
             Input1Type = null;
             ModelNameInput = null;
             UseModelMemory = null;
+            Telementery = null;
+            MinorFirmwareVersion = null;
         }
 
         /// <summary>
