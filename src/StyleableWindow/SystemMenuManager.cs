@@ -87,6 +87,7 @@ namespace DalteNo.StyleableWindow
 
     /// <summary>
     /// Toggles between maximized and normal for a Window parameter; any other parameter is ignored.
+    /// Restoring lifts the height cap and the resize lock that maximizing set.
     /// </summary>
     public class WindowMaximizeCommand : ICommand
     {
@@ -104,6 +105,8 @@ namespace DalteNo.StyleableWindow
             {
                 if (window.WindowState == WindowState.Maximized)
                 {
+                    window.MaxHeight = double.PositiveInfinity;
+                    window.ResizeMode = ResizeMode.CanResize;
                     window.WindowState = WindowState.Normal;
                 }
                 else

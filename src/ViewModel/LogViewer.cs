@@ -74,13 +74,15 @@ namespace DalteNo.ViewModel
                 {
                     i++;
                     // Series j holds column j because the header loop added the series in that
-                    // same order.
+                    // same order. A field that is no number gets no point.
                     for (int j = 0; j < fieldCount; j++)
                     {
                         string value = csvReader[j] == null ? "0" : csvReader[j];
-                        double realValue = Convert.ToDouble(value, CultureInfo.InvariantCulture);
-
-                        ((LineSeries)PlotModel.Series[j]).Points.Add(new DataPoint(i, realValue));
+                        double realValue;
+                        if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out realValue))
+                        {
+                            ((LineSeries)PlotModel.Series[j]).Points.Add(new DataPoint(i, realValue));
+                        }
                     }
                 }
 

@@ -52,6 +52,7 @@ namespace DalteNo.ViewModel
         /// This is read once in the constructor. hideItemsBasedOnHardware uses only this copy.
         /// </summary>
         int hardwareId;
+        private CustomSerialPort serialPort;
         /// <summary>
         /// All option lists are filled once in the constructor and never changed afterwards.
         /// </summary>
@@ -1487,8 +1488,8 @@ namespace DalteNo.ViewModel
         public ReceiverOutputs(CustomSerialPort serialPort)
         {
             portName = serialPort.getPortName();
-            // This is the only place hardwareId is read from the port. Every later layout pass
-            // uses this same value.
+            // Read again from the port before the layout pass of each PhysicalOutput report.
+            this.serialPort = serialPort;
             hardwareId = serialPort.getHardwareID();
             // Both groups of combos start disabled. Only the receiver's PhysicalOutput and
             // PpmOutput reports enable them.
@@ -1686,7 +1687,9 @@ namespace DalteNo.ViewModel
             // them.
             OutputCmbEnabled = true;
             // This call must stay after the twelve assignments above. The hidden pins it forces to
-            // "Channel 1" then replace whatever the receiver just reported for them.
+            // "Channel 1" then replace whatever the receiver just reported for them. It uses the
+            // ID the port holds now.
+            hardwareId = serialPort.getHardwareID();
             hideItemsBasedOnHardware(); // only here because CopterRX reports itself as an AdvancedRX at first. 
         }
 
