@@ -191,12 +191,14 @@ namespace DalteNo.ViewModel
         private void switchScreen()
         {
             // firmwareId starts at 0.6 and changes only when the device reports a firmware
-            // version. Until a version other than 0.6 arrives, switching is refused, even though
-            // the setter has already stored the new screen text.
+            // version. Until a version other than 0.6 arrives, switching is refused, and the
+            // screen shown goes back to Screen 1, the one layout of that firmware.
             if (firmwareId == 0.6)
             {
                 MessageBox box = new MessageBox("Multiple screen layout from firmware version 2.8 and above. Please update firmware to use this feature.") { WindowStartupLocation = WindowStartupLocation.CenterScreen };
                 box.ShowDialog();
+                _ScreenContent = "Screen 1";
+                OnPropertyChanged("ScreenContent");
                 return;
             }
             OSD pOSD = SimpleIoc.Default.GetInstance<OSD>(this.portName);
@@ -560,6 +562,8 @@ namespace DalteNo.ViewModel
             pOSD.OSDPosition2 -= Usb_OSDPosition2;
             pOSD.OSDStyle0 -= Usb_OSDStyle0;
             pOSD.OSDStyle1 -= Usb_OSDStyle1;
+            pOSD.FirmwareVersion -= Usb_FirmwareVersion;
+            pOSD.ScreenNumber -= Usb_ScreenNumber;
             base.Cleanup();
         }
 
