@@ -28,12 +28,17 @@ namespace DalteNo.View
                     return;
                 }
                 double tryConvert;
-                // If parsing fails, tryConvert stays 0 and the range check rejects the key.
-                double.TryParse(voltageAlarm.Text + e.Text, NumberStyles.Any, CultureInfo.InvariantCulture,
-                    out tryConvert);
-                // Value must be above 0 and at most 40: typing 5 after "4" gives 45, which is
-                // refused.
-                if (tryConvert <= 0 || tryConvert > 40)
+                // Text that does not parse is refused, except a lone '.' that starts a value below
+                // one.
+                if (!double.TryParse(voltageAlarm.Text + e.Text, NumberStyles.Any, CultureInfo.InvariantCulture,
+                    out tryConvert) && voltageAlarm.Text + e.Text != ".")
+                {
+                    e.Handled = true;
+                    return;
+                }
+                // Value must be from 0 (so "0.5" can be typed) to 40: typing 5 after "4" gives 45,
+                // which is refused.
+                if (tryConvert < 0 || tryConvert > 40)
                 {
                     e.Handled = true;
                     return;

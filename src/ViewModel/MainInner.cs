@@ -390,6 +390,7 @@ namespace DalteNo.ViewModel
 
         private void setupLandingPage()
         {
+            setup = "LandingPage";
             TabItems.Clear();
             // Uses a fixed key rather than a port name, since no port is involved.
             SimpleIoc.Default.Register<LandingPage>(() => { return new LandingPage(); }, "LandingPage", true);
@@ -484,6 +485,8 @@ namespace DalteNo.ViewModel
                 DalteNo.Model.Hardware.IRX usb = SimpleIoc.Default.GetInstance<DalteNo.Model.Hardware.IRX>(portName);
                 // Detaches the handlers so the model no longer calls back into this view model.
                 usb.Available -= AvailableUpdate;
+                usb.FirmwareVersion -= Usb_FirmwareVersion;
+                usb.MinorFirmwareVersion -= Usb_MinorFirmwareVersion;
                 usb.SettingsSaved -= Usb_SettingsSaved;
                 SimpleIoc.Default.GetInstance<Settings>(portName).Cleanup();
                 SimpleIoc.Default.GetInstance<Stabilization>(portName).Cleanup();
@@ -513,6 +516,8 @@ namespace DalteNo.ViewModel
             {
                 DalteNo.Model.Hardware.TX usb = SimpleIoc.Default.GetInstance<DalteNo.Model.Hardware.TX>(portName);
                 usb.Available -= AvailableUpdate;
+                usb.FirmwareVersion -= Usb_FirmwareVersion;
+                usb.MinorFirmwareVersion -= Usb_MinorFirmwareVersion;
                 usb.SettingsSaved -= Usb_SettingsSaved;
                 SimpleIoc.Default.GetInstance<Settings>(portName).Cleanup();
                 SimpleIoc.Default.GetInstance<OutputsRemoteSettings>(portName).Cleanup();
@@ -532,6 +537,7 @@ namespace DalteNo.ViewModel
             {
                 OSD usb = SimpleIoc.Default.GetInstance<OSD>(portName);
                 usb.Available -= AvailableUpdate;
+                usb.FirmwareVersion -= Usb_FirmwareVersion;
                 usb.SettingsSaved -= Usb_SettingsSaved;
                 SimpleIoc.Default.GetInstance<Settings>(portName).Cleanup();
                 SimpleIoc.Default.GetInstance<InitiateUpdate>(portName).Cleanup();
@@ -546,6 +552,12 @@ namespace DalteNo.ViewModel
                 SimpleIoc.Default.GetInstance<SetHardwareId>(portName).Cleanup();
 
                 SimpleIoc.Default.Unregister<SetHardwareId>(portName);
+            }
+            else if (setup == "LandingPage")
+            {
+                SimpleIoc.Default.GetInstance<LandingPage>("LandingPage").Available -= AvailableUpdate;
+
+                SimpleIoc.Default.Unregister<LandingPage>("LandingPage");
             }
 
             // Runs for every setup, including when no page set was built.

@@ -724,6 +724,7 @@ namespace DalteNo.ViewModel
         {
             OSD usb = SimpleIoc.Default.GetInstance<OSD>(portName);
             usb.OSDConfig -= Usb_OSDConfig;
+            usb.FirmwareVersion -= Usb_FirmwareVersion;
             base.Cleanup();
         }
 
