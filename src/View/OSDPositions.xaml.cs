@@ -42,23 +42,23 @@ namespace DalteNo.View
             // starts.
             try
             {
-                var tbl = e.OriginalSource as TextBlock;
-                var dragDropTd = tbl.DataContext;
+                var textBlock = e.OriginalSource as TextBlock;
+                var draggedItem = textBlock.DataContext;
 
                 // The format name "OSDInformation" must match the GetData calls in both drop
                 // handlers.
-                var dtg = new DataObject("OSDInformation", dragDropTd);
-                DragDrop.DoDragDrop((DependencyObject) e.Source, dtg, DragDropEffects.Copy);
+                var dragDropObject = new DataObject("OSDInformation", draggedItem);
+                DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
             catch
             {
                 try
                 {
-                    var tbl = e.OriginalSource as Border;
-                    var dragDropTd = tbl.DataContext;
+                    var border = e.OriginalSource as Border;
+                    var draggedItem = border.DataContext;
 
-                    var dtg = new DataObject("OSDInformation", dragDropTd);
-                    DragDrop.DoDragDrop((DependencyObject) e.Source, dtg, DragDropEffects.Copy);
+                    var dragDropObject = new DataObject("OSDInformation", draggedItem);
+                    DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
                 }
                 catch (Exception)
                 {
