@@ -34,7 +34,7 @@ namespace DalteNo.View
         //
         private void ListBox_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // A drag that starts in the list must not drop back onto the list; Label_MouseDown
+            // A drag that starts in the list must not drop back onto the list; PreviewElement_MouseDown
             // turns dropping on again.
             myListBox.AllowDrop = false;
             // The pressed element may be a TextBlock or a Border. A failed cast gives null, so
@@ -77,7 +77,7 @@ namespace DalteNo.View
         /// Starts a drag of an item already on the preview. It selects the item in the list, which
         /// rebinds the settings panel, then moves the pointer onto the item's stored cell.
         /// </summary>
-        private void Label_MouseDown(object sender, MouseButtonEventArgs e)
+        private void PreviewElement_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // While dragging from the preview, the list accepts drops, and ListBox_Drop hides the
             // item.
@@ -305,7 +305,7 @@ namespace DalteNo.View
         //
         //  Do DragCursor
         //
-        private void Label_GiveFeedback(object sender, GiveFeedbackEventArgs e)
+        private void PreviewElement_GiveFeedback(object sender, GiveFeedbackEventArgs e)
         {
             // Only Copy drags get the custom cursor, and only once one exists. The event is always
             // marked handled.
