@@ -104,13 +104,13 @@ namespace DalteNo.View
                 // Pixels per cell of a 352 by 270 grid, by integer division: a width of 704 or
                 // 1000 both give 2. Below 352 the factor is 0 and the pointer lands on the
                 // control's corner.
-                var xSizeof = (int) myItemsControl.Width/352; //xSize
-                var ySizeof = (int) myItemsControl.Height/270; //ySize
+                var cellWidth = (int) myItemsControl.Width/352;
+                var cellHeight = (int) myItemsControl.Height/270;
 
                 // PointToScreen gives the control origin in screen pixels, as SetCursorPos
                 // expects, so the drag begins on the item's cell.
-                SetCursorPos(osdInformation.X*xSizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
-                    osdInformation.Y*ySizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
+                SetCursorPos(osdInformation.X*cellWidth + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
+                    osdInformation.Y*cellHeight + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
                 DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
             else if (e.OriginalSource.GetType() == typeof(TextBlock))
@@ -130,11 +130,11 @@ namespace DalteNo.View
                 {
                     customCursor = CursorHelper.CreateCursor(e.Source as UIElement, false);
                 }
-                var xSizeof = (int) myItemsControl.Width/352; //xSize
-                var ySizeof = (int) myItemsControl.Height/270; //ySize
+                var cellWidth = (int) myItemsControl.Width/352;
+                var cellHeight = (int) myItemsControl.Height/270;
 
-                SetCursorPos(osdInformation.X*xSizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
-                    osdInformation.Y*ySizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
+                SetCursorPos(osdInformation.X*cellWidth + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
+                    osdInformation.Y*cellHeight + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
                 DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
         }
@@ -344,13 +344,13 @@ namespace DalteNo.View
 
             var p = e.GetPosition(myItemsControl);
 
-            var xSizeof = myItemsControl.Width/352; //xSize
-            var ySizeof = myItemsControl.Height/270; //ySize
+            var cellWidth = myItemsControl.Width/352;
+            var cellHeight = myItemsControl.Height/270;
 
             // Taking off the remainder rounds down to a whole cell: with a cell of 2, x = 101
             // gives (101 - 1) / 2 = 50.
-            var xIndex = (p.X - p.X%xSizeof)/xSizeof;
-            var yIndex = (p.Y - p.Y%ySizeof)/ySizeof;
+            var xIndex = (p.X - p.X%cellWidth)/cellWidth;
+            var yIndex = (p.Y - p.Y%cellHeight)/cellHeight;
 
             osdInformation.X = (int) xIndex;
             osdInformation.Y = (int) yIndex;
