@@ -104,8 +104,8 @@ namespace DalteNo.View
                 // Pixels per cell of a 352 by 270 grid, by integer division: a width of 704 or
                 // 1000 both give 2. Below 352 the factor is 0 and the pointer lands on the
                 // control's corner.
-                var cellWidth = (int) myItemsControl.Width/352;
-                var cellHeight = (int) myItemsControl.Height/270;
+                var cellWidth = (int) myItemsControl.Width/GlobalVariables.GridWidthPal;
+                var cellHeight = (int) myItemsControl.Height/GlobalVariables.GridHeightPal;
 
                 // PointToScreen gives the control origin in screen pixels, as SetCursorPos
                 // expects, so the drag begins on the item's cell.
@@ -130,8 +130,8 @@ namespace DalteNo.View
                 {
                     customCursor = CursorHelper.CreateCursor(e.Source as UIElement, false);
                 }
-                var cellWidth = (int) myItemsControl.Width/352;
-                var cellHeight = (int) myItemsControl.Height/270;
+                var cellWidth = (int) myItemsControl.Width/GlobalVariables.GridWidthPal;
+                var cellHeight = (int) myItemsControl.Height/GlobalVariables.GridHeightPal;
 
                 SetCursorPos(osdInformation.X*cellWidth + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
                     osdInformation.Y*cellHeight + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
@@ -344,8 +344,8 @@ namespace DalteNo.View
 
             var p = e.GetPosition(myItemsControl);
 
-            var cellWidth = myItemsControl.Width/352;
-            var cellHeight = myItemsControl.Height/270;
+            var cellWidth = myItemsControl.Width/GlobalVariables.GridWidthPal;
+            var cellHeight = myItemsControl.Height/GlobalVariables.GridHeightPal;
 
             // Taking off the remainder rounds down to a whole cell: with a cell of 2, x = 101
             // gives (101 - 1) / 2 = 50.
