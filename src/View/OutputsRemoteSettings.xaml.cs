@@ -27,18 +27,18 @@ namespace DalteNo.View
                     e.Handled = true;
                     return;
                 }
-                double tryConvert;
+                double voltage;
                 // Text that does not parse is refused, except a lone '.' that starts a value below
                 // one.
                 if (!double.TryParse(voltageAlarm.Text + e.Text, NumberStyles.Any, CultureInfo.InvariantCulture,
-                    out tryConvert) && voltageAlarm.Text + e.Text != ".")
+                    out voltage) && voltageAlarm.Text + e.Text != ".")
                 {
                     e.Handled = true;
                     return;
                 }
                 // Value must be from 0 (so "0.5" can be typed) to 40: typing 5 after "4" gives 45,
                 // which is refused.
-                if (tryConvert < 0 || tryConvert > 40)
+                if (voltage < 0 || voltage > 40)
                 {
                     e.Handled = true;
                     return;
