@@ -15,7 +15,7 @@ namespace DalteNo.StyleableWindow
         {
             const UInt32 TPM_RETURNCMD = 0x0100;            // Returns the menu selection code as return value of the function
             const UInt32 TPM_LEFTALIGN = 0x0000;            // Menu alignment
-            const UInt32 MSGIDSYSTEM = 0x0112;              // The message ID that windows use for system menu command
+            const UInt32 WM_SYSCOMMAND = 0x0112;            // The message ID that windows use for system menu command
 
             // Check for invalid set up
             if (targetWindow == null)
@@ -60,7 +60,7 @@ namespace DalteNo.StyleableWindow
                 return;
 
             // Execute the menu item selected on target window
-            NativeMethods.PostMessage(targetWindowHandle, MSGIDSYSTEM, new IntPtr((int)menuItemSelected), IntPtr.Zero);
+            NativeMethods.PostMessage(targetWindowHandle, WM_SYSCOMMAND, new IntPtr((int)menuItemSelected), IntPtr.Zero);
         }
     }
 
