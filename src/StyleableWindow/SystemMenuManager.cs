@@ -60,7 +60,7 @@ namespace DalteNo.StyleableWindow
                 return;
 
             // Execute the menu item selected on target window
-            NativeMethods.PostMessage(targetWindowHandle, WM_SYSCOMMAND, new IntPtr((int)menuItemSelected), IntPtr.Zero);
+            NativeMethods.PostMessage(targetWindowHandle, WM_SYSCOMMAND, new IntPtr(menuItemSelected), IntPtr.Zero);
         }
     }
 
