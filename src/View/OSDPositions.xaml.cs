@@ -34,7 +34,7 @@ namespace DalteNo.View
         //
         private void ListBox_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // A drag that starts in the list must not drop back onto the list; Label_MouseDown
+            // A drag that starts in the list must not drop back onto the list; PreviewElement_MouseDown
             // turns dropping on again.
             myListBox.AllowDrop = false;
             // The pressed element may be a TextBlock or a Border. A failed cast gives null, so
@@ -42,23 +42,23 @@ namespace DalteNo.View
             // starts.
             try
             {
-                var tbl = e.OriginalSource as TextBlock;
-                var dragDropTd = tbl.DataContext;
+                var textBlock = e.OriginalSource as TextBlock;
+                var draggedItem = textBlock.DataContext;
 
                 // The format name "OSDInformation" must match the GetData calls in both drop
                 // handlers.
-                var dtg = new DataObject("OSDInformation", dragDropTd);
-                DragDrop.DoDragDrop((DependencyObject) e.Source, dtg, DragDropEffects.Copy);
+                var dragDropObject = new DataObject("OSDInformation", draggedItem);
+                DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
             catch
             {
                 try
                 {
-                    var tbl = e.OriginalSource as Border;
-                    var dragDropTd = tbl.DataContext;
+                    var border = e.OriginalSource as Border;
+                    var draggedItem = border.DataContext;
 
-                    var dtg = new DataObject("OSDInformation", dragDropTd);
-                    DragDrop.DoDragDrop((DependencyObject) e.Source, dtg, DragDropEffects.Copy);
+                    var dragDropObject = new DataObject("OSDInformation", draggedItem);
+                    DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
                 }
                 catch (Exception)
                 {
@@ -77,7 +77,7 @@ namespace DalteNo.View
         /// Starts a drag of an item already on the preview. It selects the item in the list, which
         /// rebinds the settings panel, then moves the pointer onto the item's stored cell.
         /// </summary>
-        private void Label_MouseDown(object sender, MouseButtonEventArgs e)
+        private void PreviewElement_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // While dragging from the preview, the list accepts drops, and ListBox_Drop hides the
             // item.
@@ -104,13 +104,13 @@ namespace DalteNo.View
                 // Pixels per cell of a 352 by 270 grid, by integer division: a width of 704 or
                 // 1000 both give 2. Below 352 the factor is 0 and the pointer lands on the
                 // control's corner.
-                var xSizeof = (int) myItemsControl.Width/352; //xSize
-                var ySizeof = (int) myItemsControl.Height/270; //ySize
+                var cellWidth = (int) myItemsControl.Width/GlobalVariables.GridWidthPal;
+                var cellHeight = (int) myItemsControl.Height/GlobalVariables.GridHeightPal;
 
                 // PointToScreen gives the control origin in screen pixels, as SetCursorPos
                 // expects, so the drag begins on the item's cell.
-                SetCursorPos(osdInformation.X*xSizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
-                    osdInformation.Y*ySizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
+                SetCursorPos(osdInformation.X*cellWidth + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
+                    osdInformation.Y*cellHeight + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
                 DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
             else if (e.OriginalSource.GetType() == typeof(TextBlock))
@@ -130,11 +130,11 @@ namespace DalteNo.View
                 {
                     customCursor = CursorHelper.CreateCursor(e.Source as UIElement, false);
                 }
-                var xSizeof = (int) myItemsControl.Width/352; //xSize
-                var ySizeof = (int) myItemsControl.Height/270; //ySize
+                var cellWidth = (int) myItemsControl.Width/GlobalVariables.GridWidthPal;
+                var cellHeight = (int) myItemsControl.Height/GlobalVariables.GridHeightPal;
 
-                SetCursorPos(osdInformation.X*xSizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
-                    osdInformation.Y*ySizeof + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
+                SetCursorPos(osdInformation.X*cellWidth + (int) myItemsControl.PointToScreen(new Point(0, 0)).X,
+                    osdInformation.Y*cellHeight + (int) myItemsControl.PointToScreen(new Point(0, 0)).Y);
                 DragDrop.DoDragDrop((DependencyObject) e.Source, dragDropObject, DragDropEffects.Copy);
             }
         }
@@ -305,7 +305,7 @@ namespace DalteNo.View
         //
         //  Do DragCursor
         //
-        private void Label_GiveFeedback(object sender, GiveFeedbackEventArgs e)
+        private void PreviewElement_GiveFeedback(object sender, GiveFeedbackEventArgs e)
         {
             // Only Copy drags get the custom cursor, and only once one exists. The event is always
             // marked handled.
@@ -344,13 +344,13 @@ namespace DalteNo.View
 
             var p = e.GetPosition(myItemsControl);
 
-            var xSizeof = myItemsControl.Width/352; //xSize
-            var ySizeof = myItemsControl.Height/270; //ySize
+            var cellWidth = myItemsControl.Width/GlobalVariables.GridWidthPal;
+            var cellHeight = myItemsControl.Height/GlobalVariables.GridHeightPal;
 
             // Taking off the remainder rounds down to a whole cell: with a cell of 2, x = 101
             // gives (101 - 1) / 2 = 50.
-            var xIndex = (p.X - p.X%xSizeof)/xSizeof;
-            var yIndex = (p.Y - p.Y%ySizeof)/ySizeof;
+            var xIndex = (p.X - p.X%cellWidth)/cellWidth;
+            var yIndex = (p.Y - p.Y%cellHeight)/cellHeight;
 
             osdInformation.X = (int) xIndex;
             osdInformation.Y = (int) yIndex;
