@@ -39,12 +39,12 @@ namespace DalteNo.ViewModel
             {
                 // Requires an IRX registered under this port name; the subscription keeps this
                 // view model referenced until Cleanup removes it.
-                IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(portName);
+                IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
                 rx.RSSI += updateRSSI;
             }
             else if(GlobalVariables.IsTX(hardwareId))
             {
-                TX tx = (TX)SimpleIoc.Default.GetInstance<TX>(portName);
+                TX tx = SimpleIoc.Default.GetInstance<TX>(portName);
                 tx.RSSI += updateRSSI;
             }
 
@@ -82,12 +82,12 @@ namespace DalteNo.ViewModel
         {
             if (GlobalVariables.IsRX(hardwareId))
             {
-                IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(portName);
+                IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
                 rx.RSSI -= updateRSSI;
             }
             else if (GlobalVariables.IsTX(hardwareId))
             {
-                TX tx = (TX)SimpleIoc.Default.GetInstance<TX>(portName);
+                TX tx = SimpleIoc.Default.GetInstance<TX>(portName);
                 tx.RSSI -= updateRSSI;
             }
             base.Cleanup();

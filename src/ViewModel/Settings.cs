@@ -62,8 +62,8 @@ namespace DalteNo.ViewModel
             portName);
             // Tab order follows the order of these Add calls, and the first one added becomes the
             // initial selection.
-            TabItems.Add((OSDPositions)SimpleIoc.Default.GetInstance<OSDPositions>(portName));
-            TabItems.Add((OSDSettings)SimpleIoc.Default.GetInstance<OSDSettings>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<OSDPositions>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<OSDSettings>(portName));
         }
 
         private void setupRX(CustomSerialPort serialPort)
@@ -90,10 +90,10 @@ namespace DalteNo.ViewModel
                 return new RadioModem(portName);
             },
             portName);
-            TabItems.Add((ReceiverOutputs)SimpleIoc.Default.GetInstance<ReceiverOutputs>(portName));
-            TabItems.Add((General)SimpleIoc.Default.GetInstance<General>(portName));
-            TabItems.Add((RadioModem)SimpleIoc.Default.GetInstance<RadioModem>(portName));
-            TabItems.Add((Beacon)SimpleIoc.Default.GetInstance<Beacon>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<ReceiverOutputs>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<General>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<RadioModem>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<Beacon>(portName));
         }
 
         private void setupTX(CustomSerialPort serialPort)
@@ -133,13 +133,13 @@ namespace DalteNo.ViewModel
                 return new Presets(portName);
             },
             portName);
-            TabItems.Add((TXChannelMixing)SimpleIoc.Default.GetInstance<TXChannelMixing>(portName));
-            TabItems.Add((Alarms)SimpleIoc.Default.GetInstance<Alarms>(portName));
-            TabItems.Add((Rf)SimpleIoc.Default.GetInstance<Rf>(portName));
-            TabItems.Add((Power)SimpleIoc.Default.GetInstance<Power>(portName));
-            TabItems.Add((TXGeneral)SimpleIoc.Default.GetInstance<TXGeneral>(portName));
-            TabItems.Add((ExternalConnections)SimpleIoc.Default.GetInstance<ExternalConnections>(portName));
-            TabItems.Add((Presets)SimpleIoc.Default.GetInstance<Presets>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<TXChannelMixing>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<Alarms>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<Rf>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<Power>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<TXGeneral>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<ExternalConnections>(portName));
+            TabItems.Add(SimpleIoc.Default.GetInstance<Presets>(portName));
         }
 
         /// <summary>

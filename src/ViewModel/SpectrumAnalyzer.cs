@@ -43,7 +43,7 @@ namespace DalteNo.ViewModel
             // Avarge area series
             PlotModel.Series.Add(new AreaSeries { LineStyle = LineStyle.Solid, Title = "Average" });
             // Register event when data on spectrum analyzer is received
-            IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(this.portName);
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(this.portName);
             // Requires an IRX registered under this port name; Cleanup removes this handler.
             rx.SpectrumAnalyzerData += SpectrumAnalyzerDataUpdate;
 
@@ -153,7 +153,7 @@ namespace DalteNo.ViewModel
         /// </summary>
         public override void Cleanup()
         {
-            IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(portName);
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
             rx.SpectrumAnalyzerData -= SpectrumAnalyzerDataUpdate;
             base.Cleanup();
         }
@@ -250,13 +250,13 @@ namespace DalteNo.ViewModel
 
         private void startSpectrumAnalyzer()
         {
-            IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(portName);
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
             rx.startSpectrumAnalyzer();
         }
 
         private void stopSpectrumAnalyzer()
         {
-            IRX rx = (IRX)SimpleIoc.Default.GetInstance<IRX>(portName);
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
             rx.stopSpectrumAnalyzer();
         }
 

@@ -59,10 +59,10 @@ namespace DalteNo.ViewModel
 
 
                 // Tab order follows the order of these Add calls.
-                TabItems.Add((Gps)SimpleIoc.Default.GetInstance<Gps>(portName));
-                TabItems.Add((Log)SimpleIoc.Default.GetInstance<Log>(portName));
-                TabItems.Add((LogViewer)SimpleIoc.Default.GetInstance<LogViewer>(portName));
-                TabItems.Add((RSSI)SimpleIoc.Default.GetInstance<RSSI>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<Gps>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<Log>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<LogViewer>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<RSSI>(portName));
 
             }
             else if(GlobalVariables.IsTX(hardwareID))
@@ -83,9 +83,9 @@ namespace DalteNo.ViewModel
                 },
                 portName);
 
-                TabItems.Add((SDLogging)SimpleIoc.Default.GetInstance<SDLogging>(portName));
-                TabItems.Add((RSSI)SimpleIoc.Default.GetInstance<RSSI>(portName));
-                TabItems.Add((Telementery)SimpleIoc.Default.GetInstance<Telementery>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<SDLogging>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<RSSI>(portName));
+                TabItems.Add(SimpleIoc.Default.GetInstance<Telementery>(portName));
             }
 
             // Requires the hardware ID to be RX or TX; otherwise no tabs are added and indexing
