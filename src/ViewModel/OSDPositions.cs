@@ -248,8 +248,8 @@ namespace DalteNo.ViewModel
             // Each public property of the event args is matched to an item by exact Name, and
             // properties with no matching item are skipped. Every matching property must hold a
             // Coordinate, or the cast throws.
-            var filed = typeof(OSDPositionEventArgs0).GetProperties();
-            foreach (PropertyInfo prop in filed)
+            var properties = typeof(OSDPositionEventArgs0).GetProperties();
+            foreach (PropertyInfo prop in properties)
             {
                 if (informations.FirstOrDefault(c => c.Name == prop.Name) != null)
                 {
@@ -262,8 +262,8 @@ namespace DalteNo.ViewModel
         {
             // Same name matching as Usb_OSDPosition0, over the properties of
             // OSDPositionEventArgs1.
-            var filed = typeof(OSDPositionEventArgs1).GetProperties();
-            foreach (PropertyInfo prop in filed)
+            var properties = typeof(OSDPositionEventArgs1).GetProperties();
+            foreach (PropertyInfo prop in properties)
             {
                 if (informations.FirstOrDefault(c => c.Name == prop.Name) != null)
                 {
@@ -276,8 +276,8 @@ namespace DalteNo.ViewModel
         {
             // Same name matching as Usb_OSDPosition0, over the properties of
             // OSDPositionEventArgs2.
-            var filed = typeof(OSDPositionEventArgs2).GetProperties();
-            foreach (PropertyInfo prop in filed)
+            var properties = typeof(OSDPositionEventArgs2).GetProperties();
+            foreach (PropertyInfo prop in properties)
             {
                 if (informations.FirstOrDefault(c => c.Name == prop.Name) != null)
                 {
@@ -290,8 +290,8 @@ namespace DalteNo.ViewModel
         {
             // Items are matched by name as in the position handlers. Every matching property must
             // hold an OSDStyle.
-            var filed = typeof(OSDStyleEventArgs0).GetProperties();
-            foreach (PropertyInfo prop in filed)
+            var properties = typeof(OSDStyleEventArgs0).GetProperties();
+            foreach (PropertyInfo prop in properties)
             {
                 if (informations.FirstOrDefault(c => c.Name == prop.Name) != null)
                 {
@@ -341,8 +341,8 @@ namespace DalteNo.ViewModel
         private void Usb_OSDStyle1(object sender, OSDStyleEventArgs1 e)
         {
             // Mirrors Usb_OSDStyle0 for the properties of OSDStyleEventArgs1.
-            var filed = typeof(OSDStyleEventArgs1).GetProperties();
-            foreach (PropertyInfo prop in filed)
+            var properties = typeof(OSDStyleEventArgs1).GetProperties();
+            foreach (PropertyInfo prop in properties)
             {
                 if (informations.FirstOrDefault(c => c.Name == prop.Name) != null)
                 {
