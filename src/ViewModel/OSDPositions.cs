@@ -104,7 +104,7 @@ namespace DalteNo.ViewModel
             }
         }
 
-        private double firmwareId = 0.6;
+        private double firmwareVersion = 0.6;
 
         public OSDPositions(string portName)
         {
@@ -148,7 +148,7 @@ namespace DalteNo.ViewModel
 
         private void Usb_FirmwareVersion(object sender, double e)
         {
-            firmwareId = e;
+            firmwareVersion = e;
         }
 
         private void usePreset()
@@ -190,10 +190,10 @@ namespace DalteNo.ViewModel
 
         private void switchScreen()
         {
-            // firmwareId starts at 0.6 and changes only when the device reports a firmware
+            // firmwareVersion starts at 0.6 and changes only when the device reports a firmware
             // version. Until a version other than 0.6 arrives, switching is refused, and the
             // screen shown goes back to Screen 1, the one layout of that firmware.
-            if (firmwareId == 0.6)
+            if (firmwareVersion == 0.6)
             {
                 MessageBox box = new MessageBox("Multiple screen layout from firmware version 2.8 and above. Please update firmware to use this feature.") { WindowStartupLocation = WindowStartupLocation.CenterScreen };
                 box.ShowDialog();

@@ -21,7 +21,7 @@ namespace DalteNo.ViewModel
         /// Stays at 0.6 until a FirmwareVersion event replaces it. While it equals 0.6 exactly,
         /// checkFirmwareCompatibility shows the update dialog.
         /// </summary>
-        double firmwareId = 0.6;
+        double firmwareVersion = 0.6;
         private string portName;
         public OSDSettings(string portName)
         {
@@ -152,7 +152,7 @@ namespace DalteNo.ViewModel
 
         private void Usb_FirmwareVersion(object sender, double e)
         {
-            firmwareId = e;
+            firmwareVersion = e;
         }
 
         public ObservableCollection<string> UEXP1Content
@@ -557,11 +557,11 @@ namespace DalteNo.ViewModel
 
         /// <summary>
         /// Shows a modal dialog that blocks the UI thread until it is closed. The only test is
-        /// firmwareId == 0.6.
+        /// firmwareVersion == 0.6.
         /// </summary>
         private void checkFirmwareCompatibility()
         {
-            if(firmwareId == 0.6)
+            if(firmwareVersion == 0.6)
             {
                 Other.MessageBox msgbox = new Other.MessageBox("This feature is only available from firmware version 2.8 and above. Please update firmware to use this feature.");
                 msgbox.WindowStartupLocation = WindowStartupLocation.CenterScreen;
