@@ -233,9 +233,9 @@ namespace DalteNo.ViewModel
         /// Same pattern as the minor version handler. Until the minor part arrives it counts as 0,
         /// so 2.0 alone shows "2.000".
         /// </summary>
-        private void FirmwareVersionUpdate(object sender, double id)
+        private void FirmwareVersionUpdate(object sender, double version)
         {
-            firmwareVersion = id;
+            firmwareVersion = version;
             FirmwareVersionTextBoxValue = (firmwareVersion + minorFirmwareVersion).ToString("0.000");
         }
 

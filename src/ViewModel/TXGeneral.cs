@@ -159,9 +159,9 @@ namespace DalteNo.ViewModel
             IdTextBoxValue =id.ToString();
         }
 
-        private void FirmwareVersionUpdate(object sender, double id)
+        private void FirmwareVersionUpdate(object sender, double version)
         {
-            firmwareVersion = id;
+            firmwareVersion = version;
             FirmwareVersionTextBoxValue = (firmwareVersion + minorFirmwareVersion).ToString("0.000");
         }
 
