@@ -90,16 +90,16 @@ namespace DalteNo.ViewModel
             Steps = new ObservableCollection<string>(new string[] { "Find hardware type", "Get name of newest firmware", "Download newest firmware", "Upload new firmware to hardware", "Clean up", "Restart hardware for use" });
         }
 
-        private void Usb_Progress(string obj)
+        private void Usb_Progress(string step)
         {
             // Each step message adds 20 whatever its text, so five messages reach 100. The counter
             // is reset to 0 in PrepareForFirmwareUpload.
             Progress += 20;
         }
 
-        private void Usb_procent(int obj)
+        private void Usb_procent(int percent)
         {
-            progressBarValue = obj;
+            progressBarValue = percent;
         }
 
         private string _selectedPath;
