@@ -35,8 +35,8 @@ namespace DalteNo.ViewModel
         /// </summary>
         private void reboot()
         {
-            USBConnector test = SimpleIoc.Default.GetInstance<USBConnector>();
-            test.rebootForFirmwareUpdate(portName);
+            USBConnector usbConnector = SimpleIoc.Default.GetInstance<USBConnector>();
+            usbConnector.rebootForFirmwareUpdate(portName);
 
         }
         

@@ -42,15 +42,13 @@ namespace DalteNo.ViewModel
         private void microRx()
         {
             // The digits match General.saveHardwareId: 2 for MicroRx, 3 for CopterRx.
-            string test = "$SEID2";
-            serialPort.SendData(test);
+            serialPort.SendData("$SEID2");
             reboot();
         }
 
         private void copterRx()
         {
-            string test = "$SEID3";
-            serialPort.SendData(test);
+            serialPort.SendData("$SEID3");
             reboot();
         }
 
@@ -60,8 +58,8 @@ namespace DalteNo.ViewModel
         /// </summary>
         private void reboot()
         {
-            USBConnector test = SimpleIoc.Default.GetInstance<USBConnector>();
-            test.reboot(serialPort.getPortName());
+            USBConnector usbConnector = SimpleIoc.Default.GetInstance<USBConnector>();
+            usbConnector.reboot(serialPort.getPortName());
         }
 
         public string Name
