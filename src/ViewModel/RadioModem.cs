@@ -121,15 +121,15 @@ namespace DalteNo.ViewModel
         }
         private void setBaud()
         {
-            IRX tx = SimpleIoc.Default.GetInstance<IRX>(portName);
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
             // Sends the current combo value, which device reports may also have overwritten.
-            tx.setReciverBaud(BaudComboBoxValue);
+            rx.setReciverBaud(BaudComboBoxValue);
         }
 
         private void getStatus()
         {
-            IRX tx = SimpleIoc.Default.GetInstance<IRX>(portName);
-            tx.getRadioStatus();
+            IRX rx = SimpleIoc.Default.GetInstance<IRX>(portName);
+            rx.getRadioStatus();
         }
         #endregion
 
