@@ -119,10 +119,9 @@ namespace DalteNo.ViewModel
 
         private ICommand _UsePreset;
         /// <summary>
-        /// The bound name is RebootHardware, but this command runs usePreset for the current
-        /// selection. It is built once and can always execute.
+        /// Runs usePreset for the current selection. It is built once and can always execute.
         /// </summary>
-        public ICommand RebootHardware
+        public ICommand UsePreset
         {
             get
             {

@@ -143,7 +143,7 @@ namespace DalteNo.Tests
             var presets = SimpleIoc.Default.GetInstance<Presets>("PRESETPORT");
 
             presets.PresetsValue = "Long range with Telemetry";
-            presets.RebootHardware.Execute(null);
+            presets.UsePreset.Execute(null);
 
             var rf = SimpleIoc.Default.GetInstance<Rf>("PRESETPORT");
             Assert.Equal("Normal", rf.bandValue);
