@@ -158,19 +158,19 @@ namespace DalteNo.ViewModel
 
 		private void driverInstall()
 		{
-			Process firefox = new Process();
-			firefox.StartInfo.UseShellExecute = false;
-			firefox.StartInfo.CreateNoWindow = true;
-			firefox.StartInfo.RedirectStandardOutput = true;
-			firefox.StartInfo.RedirectStandardError = true;
-			firefox.StartInfo.FileName = @"C:\Windows\System32\InfDefaultInstall.exe";
+			Process installer = new Process();
+			installer.StartInfo.UseShellExecute = false;
+			installer.StartInfo.CreateNoWindow = true;
+			installer.StartInfo.RedirectStandardOutput = true;
+			installer.StartInfo.RedirectStandardError = true;
+			installer.StartInfo.FileName = @"C:\Windows\System32\InfDefaultInstall.exe";
 			// The path is quoted so spaces in the install folder stay one argument; the .inf sits
 			// in a Driver folder beside the executable.
-			firefox.StartInfo.Arguments = "\"" + Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + @"\Driver\lpc-ucom-vcom.inf" + "\"";
-			firefox.Start();
+			installer.StartInfo.Arguments = "\"" + Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + @"\Driver\lpc-ucom-vcom.inf" + "\"";
+			installer.Start();
 			// Blocks the caller until the installer exits.
-			firefox.WaitForExit();
-			firefox.Dispose();
+			installer.WaitForExit();
+			installer.Dispose();
 		}
 	
 
