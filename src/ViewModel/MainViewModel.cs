@@ -21,7 +21,7 @@ namespace DalteNo.ViewModel
     public class MainViewModel : ViewModelBase
     {
 
-        private ViewModelBase _selectedTab1;
+        private ViewModelBase _selectedTab;
 
         private ObservableCollection<ViewModelBase> _tabItems = new ObservableCollection<ViewModelBase>();
 
@@ -41,7 +41,7 @@ namespace DalteNo.ViewModel
 			}, "LandingPage", true);
 
 			TabItems.Add(SimpleIoc.Default.GetInstance<MainInner>("LandingPage"));
-			SelectedTab1 = SimpleIoc.Default.GetInstance<MainInner>("LandingPage");
+			SelectedTab = SimpleIoc.Default.GetInstance<MainInner>("LandingPage");
 		}
 
 		private void OnWpfUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
@@ -89,7 +89,7 @@ namespace DalteNo.ViewModel
 								TabItems.Add(SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate"));
 								// Update-mode tabs are brought to the front; normal device tabs
 								// below are added without selecting them.
-								SelectedTab1 = SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate");
+								SelectedTab = SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate");
 							}));
 						}
 						catch (Exception) { }
@@ -142,16 +142,16 @@ namespace DalteNo.ViewModel
 			}
 		}
 
-        public ViewModelBase SelectedTab1
+        public ViewModelBase SelectedTab
         {
-            get { return _selectedTab1; }
+            get { return _selectedTab; }
             set
             {
                 // Skips the notification when the same tab is set again.
-                if (value != _selectedTab1)
+                if (value != _selectedTab)
                 {
-                    _selectedTab1 = value;
-                    OnPropertyChanged("SelectedTab1");
+                    _selectedTab = value;
+                    OnPropertyChanged("SelectedTab");
                 }
             }
         }
