@@ -96,24 +96,24 @@ namespace DalteNo.ViewModel
         {
             // Raw samples are shifted down by 230. For example, a raw value of 150 is plotted at
             // -80.
-            int minOffset = -230;
+            int offset = -230;
 
             double[] convertedData = data.Select(c => Convert.ToDouble(c.ToString())).ToArray();
 
             LineSeries dataSeries = (LineSeries)PlotModel.Series[0];
             dataSeries.Points.Clear();
 
-            List<DataPoint> localList = new List<DataPoint>();
+            List<DataPoint> dataPoints = new List<DataPoint>();
             // The loop stops before the last sample. X is 427 + i * 0.1, so 100 samples give 99
             // points from 427.0 to 436.8.
             for (int i = 0; i < convertedData.Length - 1; ++i)
             {
-                localList.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + minOffset));
+                dataPoints.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + offset));
             }
 
-            dataSeries.Points.AddRange(localList);
+            dataSeries.Points.AddRange(dataPoints);
 
-            averageDataPoints.Enqueue(localList);
+            averageDataPoints.Enqueue(dataPoints);
 
             // The first frame after construction or a clear seeds min and max with that frame, and
             // it resets the axis to its inverted limits so the next frame sets them again.
@@ -127,8 +127,8 @@ namespace DalteNo.ViewModel
                 maxSeries.Points.Clear();
                 for (int i = 0; i < convertedData.Length - 1; ++i)
                 {
-                    minSeries.Points.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + minOffset));
-                    maxSeries.Points.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + minOffset));
+                    minSeries.Points.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + offset));
+                    maxSeries.Points.Add(new DataPoint(427d + (i) * 0.1, convertedData[i] + offset));
                 }
 
                 PlotModel.Axes[0].Maximum = -999;
@@ -143,23 +143,23 @@ namespace DalteNo.ViewModel
                 {
                     // Indexes the seeded points by position, so a frame must not be longer than
                     // the frame that seeded min and max.
-                    if (minSeries.Points[i].Y > convertedData[i] + minOffset)
+                    if (minSeries.Points[i].Y > convertedData[i] + offset)
                     {
-                        minSeries.Points[i] = new DataPoint(427d + (i) * 0.1, convertedData[i] + minOffset);
+                        minSeries.Points[i] = new DataPoint(427d + (i) * 0.1, convertedData[i] + offset);
                     }
-                    if (maxSeries.Points[i].Y < convertedData[i] + minOffset)
+                    if (maxSeries.Points[i].Y < convertedData[i] + offset)
                     {
-                        maxSeries.Points[i] = new DataPoint(427d + (i) * 0.1, convertedData[i] + minOffset);
+                        maxSeries.Points[i] = new DataPoint(427d + (i) * 0.1, convertedData[i] + offset);
                     }
-                    if (convertedData[i] + minOffset > PlotModel.Axes[0].Maximum)
+                    if (convertedData[i] + offset > PlotModel.Axes[0].Maximum)
                     {
                         // Keeps 1 unit of margin above the highest sample and 2 below the lowest.
                         // The axis only ever grows until the next clear.
-                        PlotModel.Axes[0].Maximum = convertedData[i] + minOffset + 1;
+                        PlotModel.Axes[0].Maximum = convertedData[i] + offset + 1;
                     }
-                    if (convertedData[i] + minOffset < PlotModel.Axes[0].Minimum)
+                    if (convertedData[i] + offset < PlotModel.Axes[0].Minimum)
                     {
-                        PlotModel.Axes[0].Minimum = convertedData[i] + minOffset - 2;
+                        PlotModel.Axes[0].Minimum = convertedData[i] + offset - 2;
                     }
                 }
             }
@@ -298,7 +298,7 @@ namespace DalteNo.ViewModel
 
         private void holdAvarage()
         {
-            LineSeries l = new LineSeries
+            LineSeries lineSeries = new LineSeries
             {
                 LineStyle = LineStyle.Solid,
                 Title = "Hold"
@@ -308,11 +308,11 @@ namespace DalteNo.ViewModel
             // refilled on each frame.
             foreach (DataPoint d in ((AreaSeries)PlotModel.Series[3]).Points)
             {
-                l.Points.Add(new DataPoint(d.X, d.Y));
+                lineSeries.Points.Add(new DataPoint(d.X, d.Y));
             }
 
-            AvargeHolds.Add(l);
-            PlotModel.Series.Add(l);
+            AvargeHolds.Add(lineSeries);
+            PlotModel.Series.Add(lineSeries);
         }
 
         /// <summary>
