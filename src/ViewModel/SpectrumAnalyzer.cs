@@ -58,16 +58,16 @@ namespace DalteNo.ViewModel
         {
             // Raw samples are shifted down by 230; a raw 130 plots as -100.
             int offset = -230;
-            double[] Data = data.Select(c => Convert.ToDouble(c.ToString())).ToArray();
+            double[] convertedData = data.Select(c => Convert.ToDouble(c.ToString())).ToArray();
 
             var dataSeries = (LineSeries)PlotModel.Series[0];
             dataSeries.Points.Clear();
             List<DataPoint> dataPoints = new List<DataPoint>();
             // Every sample except the last is plotted. X starts at 427.0 and steps by 0.1, so
             // sample 30 lands at 430.0.
-            for (int i = 0; i < Data.Length - 1; i++)
+            for (int i = 0; i < convertedData.Length - 1; i++)
             {
-                dataPoints.Add(new DataPoint(427.0 +( (i * 0.1)), Data[i] + offset));
+                dataPoints.Add(new DataPoint(427.0 +( (i * 0.1)), convertedData[i] + offset));
             }
             dataSeries.Points.AddRange(dataPoints);
 
@@ -88,10 +88,10 @@ namespace DalteNo.ViewModel
                 dataSeriesMin.Points.Clear();
                 dataSeriesMax.Points.Clear();
 
-                for (int i = 0; i < Data.Length - 1; i++)
+                for (int i = 0; i < convertedData.Length - 1; i++)
                 {
-                    dataSeriesMin.Points.Add(new DataPoint(427.0 + ((i * 0.1)), Data[i] + offset));
-                    dataSeriesMax.Points.Add(new DataPoint(427.0 + ((i * 0.1)), Data[i] + offset));
+                    dataSeriesMin.Points.Add(new DataPoint(427.0 + ((i * 0.1)), convertedData[i] + offset));
+                    dataSeriesMax.Points.Add(new DataPoint(427.0 + ((i * 0.1)), convertedData[i] + offset));
                 }
 
                 PlotModel.Axes[0].Maximum = -999;
@@ -104,26 +104,26 @@ namespace DalteNo.ViewModel
 
                 // Min and max points are indexed by position, so a sweep must not be longer than
                 // the one that seeded them.
-                for (int i = 0; i < Data.Length - 1; i++)
+                for (int i = 0; i < convertedData.Length - 1; i++)
                 {
-                    if (dataSeriesMin.Points[i].Y > Data[i] + offset)
+                    if (dataSeriesMin.Points[i].Y > convertedData[i] + offset)
                     {
-                        dataSeriesMin.Points[i] = new DataPoint(427.0 + ((i * 0.1)), Data[i] + offset);
+                        dataSeriesMin.Points[i] = new DataPoint(427.0 + ((i * 0.1)), convertedData[i] + offset);
                     }
-                    if (dataSeriesMax.Points[i].Y < Data[i] + offset)
+                    if (dataSeriesMax.Points[i].Y < convertedData[i] + offset)
                     {
-                        dataSeriesMax.Points[i] = new DataPoint(427.0 + ((i * 0.1)), Data[i] + offset);
+                        dataSeriesMax.Points[i] = new DataPoint(427.0 + ((i * 0.1)), convertedData[i] + offset);
                     }
 
-                    if (Data[i] + offset > PlotModel.Axes[0].Maximum)
+                    if (convertedData[i] + offset > PlotModel.Axes[0].Maximum)
                     {
                         // Adds 1 of headroom above and 2 below; a peak of -40 sets the maximum to
                         // -39.
-                        PlotModel.Axes[0].Maximum = Data[i] + offset + 1;
+                        PlotModel.Axes[0].Maximum = convertedData[i] + offset + 1;
                     }
-                    if (Data[i] + offset < PlotModel.Axes[0].Minimum)
+                    if (convertedData[i] + offset < PlotModel.Axes[0].Minimum)
                     {
-                        PlotModel.Axes[0].Minimum = Data[i] + offset - 2;
+                        PlotModel.Axes[0].Minimum = convertedData[i] + offset - 2;
                     }
 
 
@@ -137,7 +137,7 @@ namespace DalteNo.ViewModel
             // Each point averages index i across all queued sweeps, so every queued sweep must be
             // at least this long. The lower edge at -300 fills the area down to the bottom of the
             // plot.
-            for (int i = 0; i < Data.Length - 1; i++)
+            for (int i = 0; i < convertedData.Length - 1; i++)
             {
                 ((AreaSeries)PlotModel.Series[3]).Points.Add(new DataPoint(427.0 + ((i * 0.1)), averageDataPoints.Sum(item => item[i].Y) / averageDataPoints.Count));
                 ((AreaSeries)PlotModel.Series[3]).Points2.Add(new DataPoint(427.0 + ((i * 0.1)), -300));
