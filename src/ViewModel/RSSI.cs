@@ -54,21 +54,21 @@ namespace DalteNo.ViewModel
         {
             // Series indexes follow the order they were added in the constructor: 0 is RSSI and 1
             // is voltage.
-            var dataSeries = (LineSeries)PlotModel.Series[0];
-            var dataSeries1 = (LineSeries)PlotModel.Series[1];
+            var rssiSeries = (LineSeries)PlotModel.Series[0];
+            var voltageSeries = (LineSeries)PlotModel.Series[1];
             // X continues from the last point rather than from the count, so the trace keeps
             // scrolling after old points are dropped.
-            var x = dataSeries.Points.Count > 0 ? dataSeries.Points[dataSeries.Points.Count - 1].X + 1 : 0;
+            var x = rssiSeries.Points.Count > 0 ? rssiSeries.Points[rssiSeries.Points.Count - 1].X + 1 : 0;
             // Both series are trimmed together so their points stay paired at the same x.
-            if (dataSeries.Points.Count >= 200)
+            if (rssiSeries.Points.Count >= 200)
             {
-                dataSeries.Points.RemoveAt(0);
-                dataSeries1.Points.RemoveAt(0);
+                rssiSeries.Points.RemoveAt(0);
+                voltageSeries.Points.RemoveAt(0);
             }
             // A raw signal strength of 255 becomes 99.45, inside the 0 to 100 axis.
-            dataSeries.Points.Add(new OxyPlot.DataPoint(x, rssi.signalStrength * 0.39));
+            rssiSeries.Points.Add(new OxyPlot.DataPoint(x, rssi.signalStrength * 0.39));
             // A raw voltage of 208 becomes 8.0, inside the 3 to 10 axis.
-            dataSeries1.Points.Add(new OxyPlot.DataPoint(x, rssi.voltage / 26.0));
+            voltageSeries.Points.Add(new OxyPlot.DataPoint(x, rssi.voltage / 26.0));
 
             PlotModel.InvalidatePlot(true);
         }
