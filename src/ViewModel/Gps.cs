@@ -274,11 +274,11 @@ namespace DalteNo.ViewModel
         /// Each flag is passed by value when its command is first built. Changing a flag afterwards
         /// does not reach a command that already exists.
         /// </summary>
-        private bool _canExecute = true;
+        private bool _canStartGpsDataStream = true;
 
-        private bool _canExecute2 = true;
+        private bool _canStopGpsDataStream = true;
         
-        private bool _canExecute3 = true;
+        private bool _canSaveGPSB = true;
 
         /// <summary>
         /// Subscribes before the baud list is filled. Both handlers only assign properties, so an
@@ -346,7 +346,7 @@ namespace DalteNo.ViewModel
             {
                 // Built once on first read and cached, so the view always binds to the same
                 // command object.
-                return _StartGpsDataStream ?? (_StartGpsDataStream = new CommandHandler(() => startGpsDataStream(), _canExecute));
+                return _StartGpsDataStream ?? (_StartGpsDataStream = new CommandHandler(() => startGpsDataStream(), _canStartGpsDataStream));
             }
         }
 
@@ -356,7 +356,7 @@ namespace DalteNo.ViewModel
         {
             get
             {
-                return _StopGpsDataStream ?? (_StopGpsDataStream = new CommandHandler(() => stopGpsDataStream(), _canExecute2));
+                return _StopGpsDataStream ?? (_StopGpsDataStream = new CommandHandler(() => stopGpsDataStream(), _canStopGpsDataStream));
             }
         }
 
@@ -366,7 +366,7 @@ namespace DalteNo.ViewModel
         {
             get
             {
-                return _SaveGPSB ?? (_SaveGPSB = new CommandHandler(() => saveGPSB(), _canExecute3));
+                return _SaveGPSB ?? (_SaveGPSB = new CommandHandler(() => saveGPSB(), _canSaveGPSB));
             }
         }
 
