@@ -21,7 +21,7 @@ namespace DalteNo.ViewModel
     public class MainViewModel : ViewModelBase
     {
 
-        private ViewModelBase _selectedTab1;
+        private ViewModelBase _selectedTab;
 
         private ObservableCollection<ViewModelBase> _tabItems = new ObservableCollection<ViewModelBase>();
 
@@ -41,7 +41,7 @@ namespace DalteNo.ViewModel
 			}, "LandingPage", true);
 
 			TabItems.Add(SimpleIoc.Default.GetInstance<MainInner>("LandingPage"));
-			SelectedTab1 = SimpleIoc.Default.GetInstance<MainInner>("LandingPage");
+			SelectedTab = SimpleIoc.Default.GetInstance<MainInner>("LandingPage");
 		}
 
 		private void OnWpfUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
@@ -89,7 +89,7 @@ namespace DalteNo.ViewModel
 								TabItems.Add(SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate"));
 								// Update-mode tabs are brought to the front; normal device tabs
 								// below are added without selecting them.
-								SelectedTab1 = SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate");
+								SelectedTab = SimpleIoc.Default.GetInstance<MainInner>(serialPort.getPortName() + "softwareUpdate");
 							}));
 						}
 						catch (Exception) { }
@@ -142,35 +142,35 @@ namespace DalteNo.ViewModel
 			}
 		}
 
-        public ViewModelBase SelectedTab1
+        public ViewModelBase SelectedTab
         {
-            get { return _selectedTab1; }
+            get { return _selectedTab; }
             set
             {
                 // Skips the notification when the same tab is set again.
-                if (value != _selectedTab1)
+                if (value != _selectedTab)
                 {
-                    _selectedTab1 = value;
-                    OnPropertyChanged("SelectedTab1");
+                    _selectedTab = value;
+                    OnPropertyChanged("SelectedTab");
                 }
             }
         }
 
 		private void driverInstall()
 		{
-			Process firefox = new Process();
-			firefox.StartInfo.UseShellExecute = false;
-			firefox.StartInfo.CreateNoWindow = true;
-			firefox.StartInfo.RedirectStandardOutput = true;
-			firefox.StartInfo.RedirectStandardError = true;
-			firefox.StartInfo.FileName = @"C:\Windows\System32\InfDefaultInstall.exe";
+			Process installer = new Process();
+			installer.StartInfo.UseShellExecute = false;
+			installer.StartInfo.CreateNoWindow = true;
+			installer.StartInfo.RedirectStandardOutput = true;
+			installer.StartInfo.RedirectStandardError = true;
+			installer.StartInfo.FileName = @"C:\Windows\System32\InfDefaultInstall.exe";
 			// The path is quoted so spaces in the install folder stay one argument; the .inf sits
 			// in a Driver folder beside the executable.
-			firefox.StartInfo.Arguments = "\"" + Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + @"\Driver\lpc-ucom-vcom.inf" + "\"";
-			firefox.Start();
+			installer.StartInfo.Arguments = "\"" + Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + @"\Driver\lpc-ucom-vcom.inf" + "\"";
+			installer.Start();
 			// Blocks the caller until the installer exits.
-			firefox.WaitForExit();
-			firefox.Dispose();
+			installer.WaitForExit();
+			installer.Dispose();
 		}
 	
 
