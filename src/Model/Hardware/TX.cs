@@ -419,10 +419,8 @@ namespace DalteNo.Model.Hardware
             }
             // Base-100 byte pair, the inverse of message[13] * 100 + message[14] in
             // handleRemoteOutputs. For example, 1150 is sent as 11 and 50.
-            var temp = arg.VoltageAlarmLimit / 100;
-            messageToSend += (char) temp;
-            temp = arg.VoltageAlarmLimit % 100;
-            messageToSend += (char) temp;
+            messageToSend += (char) (arg.VoltageAlarmLimit / 100);
+            messageToSend += (char) (arg.VoltageAlarmLimit % 100);
 
 
             serialPort.SendData(messageToSend);
@@ -454,22 +452,22 @@ namespace DalteNo.Model.Hardware
 
             // The baud rate is sent as three decimal digits: thousands, hundreds and tens. 57600
             // gives 57, 6 and 0, and the units digit is dropped.
-            var temp = details.BaudrateValue / 1000;
-            var temp1 = (details.BaudrateValue % 1000)/100;
-            var temp2 = (details.BaudrateValue%1000)%100/10;
+            var baudThousands = details.BaudrateValue / 1000;
+            var baudHundreds = (details.BaudrateValue % 1000)/100;
+            var baudTens = (details.BaudrateValue%1000)%100/10;
 
-            messageToSend += Convert.ToChar(temp);
-            messageToSend += Convert.ToChar(temp1);
-            messageToSend += Convert.ToChar(temp2);
+            messageToSend += Convert.ToChar(baudThousands);
+            messageToSend += Convert.ToChar(baudHundreds);
+            messageToSend += Convert.ToChar(baudTens);
 
             // The second baud triple is always 9600, sent as 9, 6 and 0.
-            temp = 9600 / 1000;
-            temp1 = (9600 % 1000) / 100;
-            temp2 = (9600 % 1000) % 100 / 10;
+            baudThousands = 9600 / 1000;
+            baudHundreds = (9600 % 1000) / 100;
+            baudTens = (9600 % 1000) % 100 / 10;
 
-            messageToSend += Convert.ToChar(temp);
-            messageToSend += Convert.ToChar(temp1);
-            messageToSend += Convert.ToChar(temp2);
+            messageToSend += Convert.ToChar(baudThousands);
+            messageToSend += Convert.ToChar(baudHundreds);
+            messageToSend += Convert.ToChar(baudTens);
 
 
 
@@ -544,33 +542,33 @@ namespace DalteNo.Model.Hardware
 
             string messageToSend = "$MIXX";
 
-            var details1 = SimpleIoc.Default.GetInstance<TXGeneral>(serialPort.getPortName());
-            var id = details1.IdTextBoxValue;
-            int Value = Int32.Parse(id);
+            var txGeneral = SimpleIoc.Default.GetInstance<TXGeneral>(serialPort.getPortName());
+            var id = txGeneral.IdTextBoxValue;
+            int idValue = Int32.Parse(id);
 
             // The ID is sent as a base-100 byte pair: 321 becomes 3 and 21. Int32.Parse throws
             // FormatException if the ID text is not a whole number.
-            messageToSend += (char) (Value/100);
-            messageToSend += (char) (Value%100);
+            messageToSend += (char) (idValue/100);
+            messageToSend += (char) (idValue%100);
 
             messageToSend=channelsMixBuilder(messageToSend);
 
 
-            var details = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.Power>(serialPort.getPortName());
+            var power = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.Power>(serialPort.getPortName());
 
-            messageToSend += GetMixNumber_TX(details.PowerSwitchValue);
+            messageToSend += GetMixNumber_TX(power.PowerSwitchValue);
 
             // Each power level is an ADC value sent as a base-100 pair, for example 2933 as 29 and
             // 33. loadConfiguration rebuilds it as high * 100 + low.
-            var temp = Convert.ToInt32(GetAdcValueFromPowerString(details.LowPowerValue));
-            messageToSend += (char) (temp/100);
-            messageToSend += (char) (temp%100);
-            temp = Convert.ToInt32(GetAdcValueFromPowerString(details.MidPowerValue));
-            messageToSend += (char) (temp/100);
-            messageToSend += (char) (temp%100);
-            temp = Convert.ToInt32(GetAdcValueFromPowerString(details.HighPowerValue));
-            messageToSend += (char) (temp/100);
-            messageToSend += (char) (temp%100);
+            var adcValue = Convert.ToInt32(GetAdcValueFromPowerString(power.LowPowerValue));
+            messageToSend += (char) (adcValue/100);
+            messageToSend += (char) (adcValue%100);
+            adcValue = Convert.ToInt32(GetAdcValueFromPowerString(power.MidPowerValue));
+            messageToSend += (char) (adcValue/100);
+            messageToSend += (char) (adcValue%100);
+            adcValue = Convert.ToInt32(GetAdcValueFromPowerString(power.HighPowerValue));
+            messageToSend += (char) (adcValue/100);
+            messageToSend += (char) (adcValue%100);
 
             var rfDetails = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.Rf>(serialPort.getPortName());
 
@@ -718,18 +716,18 @@ namespace DalteNo.Model.Hardware
 
             // Codes 0 to 4 mirror the decoding of byte 42 in loadConfiguration, where 0 and any
             // unknown value read as "PPM".
-            if (details1.Input1Type == "u-PPM")
+            if (txGeneral.Input1Type == "u-PPM")
             {
                 messageToSend += Convert.ToChar(1);
-            }else if (details1.Input1Type == "S-bus")
+            }else if (txGeneral.Input1Type == "S-bus")
             {
                 messageToSend += Convert.ToChar(2);
             }
-            else if (details1.Input1Type == "CRSF")
+            else if (txGeneral.Input1Type == "CRSF")
             {
                 messageToSend += Convert.ToChar(3);
             }
-            else if (details1.Input1Type == "u-PPM 14SG")
+            else if (txGeneral.Input1Type == "u-PPM 14SG")
             {
                 messageToSend += Convert.ToChar(4);
             }
@@ -766,7 +764,7 @@ namespace DalteNo.Model.Hardware
             // offsets.
             messageToSend += Convert.ToChar(0);
 
-            if (details1.UseModelMemory)
+            if (txGeneral.UseModelMemory)
             {
                 messageToSend += Convert.ToChar(1);
             }
@@ -779,16 +777,16 @@ namespace DalteNo.Model.Hardware
             // keeps the trailing spaces. A name longer than 10 is sent whole, because the loop
             // count goes negative and the loop never runs.
             var a = 0;
-            var loop = 10 - details1.ModelName.Length;
+            var loop = 10 - txGeneral.ModelName.Length;
             for (a = 0; a < loop; a++)
             {
-                details1.ModelName += " ";
+                txGeneral.ModelName += " ";
             }
-            messageToSend += details1.ModelName;
+            messageToSend += txGeneral.ModelName;
 
 
-            var details2 = SimpleIoc.Default.GetInstance<ExternalConnections>(serialPort.getPortName());
-            if (details2.MavlinkDecodingChecked)
+            var externalConnections = SimpleIoc.Default.GetInstance<ExternalConnections>(serialPort.getPortName());
+            if (externalConnections.MavlinkDecodingChecked)
             {
                 messageToSend += Convert.ToChar(1);
             }
@@ -902,9 +900,9 @@ namespace DalteNo.Model.Hardware
         /// Receiver output codes for $MICO. They must agree with getPwmString, which decodes the
         /// same numbers.
         /// </summary>
-        private char GetMixNumber(string TempString)
+        private char GetMixNumber(string label)
         {
-            switch (TempString)
+            switch (label)
             {
                 case "Channel 1":
                     return (char) 0;
@@ -1132,10 +1130,10 @@ namespace DalteNo.Model.Hardware
             OnFirmwareVersion(firmwareVersion);
 
             // The ID is big-endian here, unlike the base-100 pair SaveSettings sends.
-            var address = Convert.ToInt32(input[4] * 256 + input[5]);
-            OnId(address);
+            var id = Convert.ToInt32(input[4] * 256 + input[5]);
+            OnId(id);
 
-            if (address == 321)
+            if (id == 321)
             {
 
                 // The dialog is dispatched to the UI thread because this method runs on the serial
@@ -1317,12 +1315,12 @@ namespace DalteNo.Model.Hardware
 
             // Exactly 10 characters from bytes 53 to 62, the fixed width SaveSettings pads to.
             // Trailing spaces are kept.
-            var temp3 = "";
+            var modelName = "";
             for (var i = 0; i < 10; i++)
             {
-                temp3 += Convert.ToChar(input[53 + i]);
+                modelName += Convert.ToChar(input[53 + i]);
             }
-            OnModelNameInput(temp3);
+            OnModelNameInput(modelName);
 
             if (input[64] == 0)
             {
@@ -1549,65 +1547,65 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         private string getPwmString(int ReceivedData)
         {
-            var temp = "nothing";
+            var pwmString = "nothing";
 
             if (ReceivedData < 50)
             {
-                temp = "Channel " + Convert.ToString(ReceivedData + 1);
+                pwmString = "Channel " + Convert.ToString(ReceivedData + 1);
             }
             else
             {
                 switch (ReceivedData)
                 {
                     case 59:
-                        temp = "GPS RX";
+                        pwmString = "GPS RX";
                         break;
                     case 57:
-                        temp = "PPM";
+                        pwmString = "PPM";
                         break;
                     case 55:
-                        temp = "Analog RSSI";
+                        pwmString = "Analog RSSI";
                         break;
                     case 58:
-                        temp = "S-BUS";
+                        pwmString = "S-BUS";
                         break;
                     case 56:
-                        temp = "Digital RSSI";
+                        pwmString = "Digital RSSI";
                         break;
                     case 60:
-                        temp = "Spectrum";
+                        pwmString = "Spectrum";
                         break;
                     case 61:
-                        temp = "Voltage sensor";
+                        pwmString = "Voltage sensor";
                         break;
                     case 62:
-                        temp = "Serial in";
+                        pwmString = "Serial in";
                         break;
                     case 63:
-                        temp = "Serial out";
+                        pwmString = "Serial out";
                         break;
                     case 64:
-                        temp = "S-BUS inv";
+                        pwmString = "S-BUS inv";
                         break;
                     case 65:
-                        temp = "Vector Open Telm";
+                        pwmString = "Vector Open Telm";
                         break;
                     case 66:
-                        temp = "Not connected";
+                        pwmString = "Not connected";
                         break;
                      case 67:
-                         temp = "DalteNo OSD";
+                         pwmString = "DalteNo OSD";
                          break;
                     
                 }
             }
-            return temp;
+            return pwmString;
         }
 
 
         public string getPwmString_TX(int ReceivedData)
         {
-            var temp = "Error..";
+            var pwmString = "Error..";
 
 
             // 0 to 24 map to "Input 1 ch 1" to "Input 1 ch 25", and 25 to 49 map to "Input 2 ch 1"
@@ -1615,35 +1613,35 @@ namespace DalteNo.Model.Hardware
             // "Error..".
             if (ReceivedData < 25)
             {
-                temp = "Input 1 ch " + Convert.ToString(ReceivedData + 1);
+                pwmString = "Input 1 ch " + Convert.ToString(ReceivedData + 1);
             }
             else if (ReceivedData < 50)
             {
-                temp = "Input 2 ch " + Convert.ToString((ReceivedData + 1) - 25);
+                pwmString = "Input 2 ch " + Convert.ToString((ReceivedData + 1) - 25);
             }
             else if (ReceivedData == 50 || ( (ReceivedData == 51) && (serialPort.getHardwareID()!=0x41)) )
             {
-                temp = "Switch 1";
+                pwmString = "Switch 1";
             }
             else if (ReceivedData == 51)
             {
-                temp = "Switch 2";
+                pwmString = "Switch 2";
             }
             else if (ReceivedData == 52)
             {
-                temp = "Rotary pot";
+                pwmString = "Rotary pot";
             }
             else if (ReceivedData == 53)
             {
-                temp = "Voltage";
+                pwmString = "Voltage";
             }
 
-            return temp;
+            return pwmString;
         }
 
-        private char GetMixNumber_TX(string TempString)
+        private char GetMixNumber_TX(string label)
         {
-            switch (TempString)
+            switch (label)
             {
                 case "Input 1 ch 1":
                     return '\x0';
