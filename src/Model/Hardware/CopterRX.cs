@@ -34,7 +34,7 @@ namespace DalteNo.Model.Hardware
         /// separators.
         /// </summary>
         private NumberFormatInfo nfi = new CultureInfo("en-US", false).NumberFormat;
-        private string temp = "";
+        private string csvLine = "";
         private string filenameOriginal = @"C:\Users\user01\Desktop\MicroRx_Logfile_.csv";
         private string filename = @"C:\Users\user01\Desktop\MicroRx_Logfile_.csv";
 
@@ -220,40 +220,40 @@ namespace DalteNo.Model.Hardware
             if (handler != null) handler(this, info);
         }
 
-        protected virtual void OnBaudRate(int g)
+        protected virtual void OnBaudRate(int baudRate)
         {
             var handler = BaudRate;
-            if (handler != null) handler(this, g);
+            if (handler != null) handler(this, baudRate);
         }
 
-        protected virtual void OnExpMixCon(ExpMixCon g)
+        protected virtual void OnExpMixCon(ExpMixCon expMixCon)
         {
             var handler = ExpMixCon;
-            if (handler != null) handler(this, g);
+            if (handler != null) handler(this, expMixCon);
         }
 
-        protected virtual void OnUexp3(Uexp3 g)
+        protected virtual void OnUexp3(Uexp3 uexp3)
         {
             var handler = UEXP3;
-            if (handler != null) handler(this, g);
+            if (handler != null) handler(this, uexp3);
         }
 
-        protected virtual void OnGpsData(GpsData g)
+        protected virtual void OnGpsData(GpsData gpsData)
         {
             var handler = GpsData;
-            if (handler != null) handler(this, g);
+            if (handler != null) handler(this, gpsData);
         }
 
-        protected virtual void OnPhysicalOutput(PhysicalOutput p)
+        protected virtual void OnPhysicalOutput(PhysicalOutput physicalOutput)
         {
             var handler = PhysicalOutput;
-            if (handler != null) handler(this, p);
+            if (handler != null) handler(this, physicalOutput);
         }
 
-        protected virtual void OnPpmOutput(PpmOutput p)
+        protected virtual void OnPpmOutput(PpmOutput ppmOutput)
         {
             var handler = PpmOutput;
-            if (handler != null) handler(this, p);
+            if (handler != null) handler(this, ppmOutput);
         }
 
         protected virtual void OnId(int id)
@@ -262,10 +262,10 @@ namespace DalteNo.Model.Hardware
             if (handler != null) handler(this, id);
         }
 
-        protected virtual void OnFirmwareVersion(double id)
+        protected virtual void OnFirmwareVersion(double version)
         {
             var handler = FirmwareVersion;
-            if (handler != null) handler(this, id);
+            if (handler != null) handler(this, version);
         }
 
  
@@ -293,10 +293,10 @@ namespace DalteNo.Model.Hardware
             if (handler != null) handler(this, connected);
         }
 
-        protected virtual void OnMinorFirmwareVersion(double id)
+        protected virtual void OnMinorFirmwareVersion(double version)
         {
             var handler = MinorFirmwareVersion;
-            if (handler != null) handler(this, id);
+            if (handler != null) handler(this, version);
         }
 
         protected virtual void OnPower(PowerRx val)
@@ -541,12 +541,12 @@ namespace DalteNo.Model.Hardware
                     {
                         fileNumber++;
                         startedOnNewLogfile = false;
-                        string tempString;
+                        string baseName;
                         // Later logs get numbered files: "log.csv" becomes "log1.csv", "log2.csv"
                         // and so on. The last four characters of the chosen name are dropped, so
                         // the name needs a four-character extension.
-                        tempString = filenameOriginal.Remove(filenameOriginal.Length - 4);
-                        filename = tempString + Convert.ToString(fileNumber) + ".csv";
+                        baseName = filenameOriginal.Remove(filenameOriginal.Length - 4);
+                        filename = baseName + Convert.ToString(fileNumber) + ".csv";
                         File.WriteAllLines(filename, headerString, Encoding.UTF8);
                         // The rest of this frame goes to the new file.
                         sw.Dispose();
@@ -566,7 +566,7 @@ namespace DalteNo.Model.Hardware
                         startedOnNewLogfile = true;
                         newLogLineCount++;
 
-                        temp = "";
+                        csvLine = "";
 
 
                         dateStampdetNum = 0;
@@ -604,15 +604,15 @@ namespace DalteNo.Model.Hardware
                             }
                         }
 
-                        double min_volat;
+                        double minVoltage;
                         // For example, a byte of 200 gives 7.824, written as "7.8".
-                        min_volat = Convert.ToDouble(input[5 + (i * 32)]) * 0.03912037037;
+                        minVoltage = Convert.ToDouble(input[5 + (i * 32)]) * 0.03912037037;
 
-                        temp = temp + min_volat.ToString("0.0", nfi) + ",";
+                        csvLine = csvLine + minVoltage.ToString("0.0", nfi) + ",";
                         for (int j = 2; j < 16; j++)
                         {
-                            temp = temp + input[4 + j + (i * 32)];
-                            temp = temp + ",";
+                            csvLine = csvLine + input[4 + j + (i * 32)];
+                            csvLine = csvLine + ",";
                         }
 
                         //LAT
@@ -643,10 +643,10 @@ namespace DalteNo.Model.Hardware
                         newlat = (lattemp_gr / 600) * 1000 + (lattemp_gr % 600 / 60) * 100 + (lattemp_gr % 600) % 60;
                         newlon = (lontemp_gr / 600) * 1000 + (lontemp_gr % 600 / 60) * 100 + (lontemp_gr % 600) % 60;
 
-                        temp = temp + Convert.ToString(newlat) + "." + lattemp_min.ToString("0000");
-                        temp = temp + ",";
-                        temp = temp + Convert.ToString(newlon) + "." + lontemp_min.ToString("0000");
-                        temp = temp + ",";
+                        csvLine = csvLine + Convert.ToString(newlat) + "." + lattemp_min.ToString("0000");
+                        csvLine = csvLine + ",";
+                        csvLine = csvLine + Convert.ToString(newlon) + "." + lontemp_min.ToString("0000");
+                        csvLine = csvLine + ",";
 
                         double altitude;
                         int altitudeUnsigned;
@@ -670,11 +670,11 @@ namespace DalteNo.Model.Hardware
                         int headingUnsigned;
                         headingUnsigned = input[34 + (i * 32)] * 256 + input[35 + (i * 32)];
                         heading = (double)headingUnsigned / 10;
-                        temp = temp + altitude.ToString("0.0", nfi) + ",";
-                        temp = temp + speed.ToString("0.0", nfi) + ",";
-                        temp = temp + Convert.ToString(nrOfSattelites) + ",";
-                        temp = temp + Convert.ToString(fixQuality) + ",";
-                        temp = temp + heading.ToString("0.0", nfi) + ",";
+                        csvLine = csvLine + altitude.ToString("0.0", nfi) + ",";
+                        csvLine = csvLine + speed.ToString("0.0", nfi) + ",";
+                        csvLine = csvLine + Convert.ToString(nrOfSattelites) + ",";
+                        csvLine = csvLine + Convert.ToString(fixQuality) + ",";
+                        csvLine = csvLine + heading.ToString("0.0", nfi) + ",";
 
                         if (dateTimeDetected == 1)//Add timestamp
                         {
@@ -701,11 +701,11 @@ namespace DalteNo.Model.Hardware
                             }
                         }
 
-                        temp = temp + Convert.ToString(dateStamp) + ",";
+                        csvLine = csvLine + Convert.ToString(dateStamp) + ",";
                         // Written as hhmmss.s. For example, 5.4 seconds prints "05.4".
-                        temp = temp + loggingHours.ToString("00") + loggingMinutes.ToString("00") + loggingSeconds.ToString("00.0", nfi) + ",";
+                        csvLine = csvLine + loggingHours.ToString("00") + loggingMinutes.ToString("00") + loggingSeconds.ToString("00.0", nfi) + ",";
 
-                        sw.WriteLine(temp);
+                        sw.WriteLine(csvLine);
                     }
 
                 }
@@ -970,7 +970,7 @@ namespace DalteNo.Model.Hardware
             ExpMixConValues.ExpMixConPin2 = getPwmString(input[49]);
             OnExpMixCon(ExpMixConValues);
 
-            OnVoltCal((Int32)input[50]);
+            OnVoltCal(input[50]);
 
             int MavLinkDecoding = input[51];
             if (MavLinkDecoding == 0) { OnMavLinkDecoding(false); }
@@ -988,9 +988,9 @@ namespace DalteNo.Model.Hardware
             UEXP3Values.Uexp3Pin4 = getPwmString(input[56]);
             OnUexp3(UEXP3Values);
 
-            PowerRx porwerOutput = new PowerRx();
-            porwerOutput.MAX = PowerStringFromAdcValue(input[57] * 100 + input[58]);
-            OnPower(porwerOutput);
+            PowerRx powerOutput = new PowerRx();
+            powerOutput.MAX = PowerStringFromAdcValue(input[57] * 100 + input[58]);
+            OnPower(powerOutput);
 
             serialPort.SendData("$GEST");
            
@@ -1225,22 +1225,22 @@ namespace DalteNo.Model.Hardware
 
         private int MixxToChar(string XYZValue, bool reverseValue, string ChannelValue)
         {
-            int xyz =0;
+            int axis =0;
             if (XYZValue == "Roll")
             {
-                xyz = 2;
+                axis = 2;
             }
             else if (XYZValue == "Pan")
             {
-                xyz = 3;
+                axis = 3;
             }
             else if (XYZValue == "Tilt")
             {
-                xyz = 1;
+                axis = 1;
             }
             else
             {
-                xyz =0;
+                axis =0;
             }
 
             int reverse =0;
@@ -1286,8 +1286,7 @@ namespace DalteNo.Model.Hardware
             // Inverse of the intTo* decoders: axis in bits 0-1, reverse in bit 2, pin in bits 3-5.
             // For example, Roll, reversed, "Pin 6" gives 2 + 4 + 40 = 46. Any pin text other than
             // "Pin 2".."Pin 8", including "Pin 1", encodes as 0.
-            int returnValue = xyz + (reverse<<2) +(channel<<3);
-            return returnValue;
+            return axis + (reverse<<2) +(channel<<3);
         }
 
         /// <summary>
@@ -1361,12 +1360,12 @@ namespace DalteNo.Model.Hardware
             // The baud is sent as three values: thousands, hundreds digit and tens digit. The
             // units digit is dropped. For example, 57600 gives 57, 6, 0, and 115200 gives 115, 2,
             // 0.
-            int baudTh1 = baud / 1000;
-            int baudTh2 = (baud % 1000) / 100;
-            int baudTh3 = (baud % 1000) % 100 / 10;
-            messageToSend += Convert.ToChar(baudTh1);
-            messageToSend += Convert.ToChar(baudTh2);
-            messageToSend += Convert.ToChar(baudTh3);
+            int baudThousands = baud / 1000;
+            int baudHundreds = (baud % 1000) / 100;
+            int baudTens = (baud % 1000) % 100 / 10;
+            messageToSend += Convert.ToChar(baudThousands);
+            messageToSend += Convert.ToChar(baudHundreds);
+            messageToSend += Convert.ToChar(baudTens);
 
             Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
         }
@@ -1378,12 +1377,12 @@ namespace DalteNo.Model.Hardware
         public void setReciverBaud(int rate)
         {
             String messageToSend = "$TPSB";
-            int baudTh1 = (rate / 1000);
-            int baudTh2 = (rate % 1000) / 100;
-            int baudTh3 = (rate % 1000) % 100 / 10;
-            messageToSend += Convert.ToChar(baudTh1);
-            messageToSend += Convert.ToChar(baudTh2);
-            messageToSend += Convert.ToChar(baudTh3);
+            int baudThousands = (rate / 1000);
+            int baudHundreds = (rate % 1000) / 100;
+            int baudTens = (rate % 1000) % 100 / 10;
+            messageToSend += Convert.ToChar(baudThousands);
+            messageToSend += Convert.ToChar(baudHundreds);
+            messageToSend += Convert.ToChar(baudTens);
             Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
         }
 
@@ -1639,8 +1638,8 @@ namespace DalteNo.Model.Hardware
             char ret = (char)0;
             if (recived.StartsWith("Channel "))
             {
-                string temp = recived.Remove(0, 8);
-                ret = (char)(int.Parse(temp) - 1);
+                string channelNumber = recived.Remove(0, 8);
+                ret = (char)(int.Parse(channelNumber) - 1);
             }
             else
             {
