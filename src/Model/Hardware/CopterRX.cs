@@ -1629,21 +1629,21 @@ namespace DalteNo.Model.Hardware
         /// <summary>
         /// Convert a string to a byte for pwm outputs
         /// </summary>
-        /// <param name="recived">String with pwm selction</param>
+        /// <param name="label">String with pwm selction</param>
         /// <returns>Character representing the string</returns>
-        private char pwmStringToChar(string recived)
+        private char pwmStringToChar(string label)
         {
             // Inverse of getPwmString: "Channel N" becomes N - 1. Unrecognised text becomes 0,
             // which reads back as "Channel 1".
             char ret = (char)0;
-            if (recived.StartsWith("Channel "))
+            if (label.StartsWith("Channel "))
             {
-                string channelNumber = recived.Remove(0, 8);
+                string channelNumber = label.Remove(0, 8);
                 ret = (char)(int.Parse(channelNumber) - 1);
             }
             else
             {
-                switch (recived)
+                switch (label)
                 {
                     case "GPS RX":
                         {

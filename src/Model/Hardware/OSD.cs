@@ -599,12 +599,12 @@ namespace DalteNo.Model.Hardware {
         /// "Channel " prefix followed by anything other than an integer makes Int32.Parse throw
         /// FormatException.
         /// </summary>
-        private char pwmStringToChar(string recived) {
+        private char pwmStringToChar(string label) {
             char sendChar = (char)0;
-            if (recived.StartsWith("Channel ")) {
-                sendChar = (char)(Int32.Parse((recived).Remove(0, "Channel ".Length)) - 1);
+            if (label.StartsWith("Channel ")) {
+                sendChar = (char)(Int32.Parse((label).Remove(0, "Channel ".Length)) - 1);
             } else {
-                switch (recived) {
+                switch (label) {
                     case "GPS RX":
                         sendChar = (char)59;      //59
                         break;
