@@ -87,50 +87,50 @@ namespace DalteNo.Model.Hardware {
         /// taken once it has arrived in full (readReply), starting with its four-letter id.
         /// </summary>
         protected override void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e) {
-            int[] _arr = readReply();
+            int[] reply = readReply();
 
             // Until then nothing is handled; the bytes wait for the rest of the message.
-            if (_arr == null) {
+            if (reply == null) {
                 return;
             }
 
-            string channelId = (((char)_arr[0]).ToString() + ((char)_arr[1]).ToString() + ((char)_arr[2]).ToString() + ((char)_arr[3]).ToString());
+            string tag = (((char)reply[0]).ToString() + ((char)reply[1]).ToString() + ((char)reply[2]).ToString() + ((char)reply[3]).ToString());
             // Both ids carry a position page. Byte 4 picks which of the three, and each page
             // handler requests the next one.
-            if (channelId == "GEPO" || channelId == "GEPE") {
-                if ((ushort)_arr[4] == 0) {
-                    handlePositions0(_arr);
+            if (tag == "GEPO" || tag == "GEPE") {
+                if (reply[4] == 0) {
+                    handlePositions0(reply);
                     return;
-                } else if ((ushort)_arr[4] == 1) {
-                    handlePositions1(_arr);
+                } else if (reply[4] == 1) {
+                    handlePositions1(reply);
                     return;
-                } else if ((ushort)_arr[4] == 2) {
-                    handlePositions2(_arr);
+                } else if (reply[4] == 2) {
+                    handlePositions2(reply);
                     return;
                 }
-            } else if (channelId == "GECO") {
+            } else if (tag == "GECO") {
                 // handleConfig raises the values and then asks for position page 0.
-                handleConfig(_arr);
+                handleConfig(reply);
                 return;
-            } else if (channelId == "LOFA") {
+            } else if (tag == "LOFA") {
                 getConfig();
                 return;
-            } else if (channelId == "GEST") {
-                if ((ushort)_arr[4] == 0) {
-                    handleStyle0(_arr);
+            } else if (tag == "GEST") {
+                if (reply[4] == 0) {
+                    handleStyle0(reply);
                     return;
-                } else if ((ushort)_arr[4] == 1) {
-                    handleStyle1(_arr);
+                } else if (reply[4] == 1) {
+                    handleStyle1(reply);
                     return;
                 }
-            } else if (channelId == "SAPO") {
-                if ((ushort)_arr[4] == 0) {
+            } else if (tag == "SAPO") {
+                if (reply[4] == 0) {
                     savePositions1();
                     return;
-                } else if ((ushort)_arr[4] == 1) {
+                } else if (reply[4] == 1) {
                     savePositions2();
                     return;
-                } else if ((ushort)_arr[4] == 2) {
+                } else if (reply[4] == 2) {
                     // saveConfig throws before building anything if the video format is unset or
                     // unknown. No SACO goes out, and the chain stops here with a message.
                     try {
@@ -140,27 +140,27 @@ namespace DalteNo.Model.Hardware {
                     }
                     return;
                 }
-            } else if (channelId == "SACO") {
+            } else if (tag == "SACO") {
                 // Settings acknowledged; style page 0 follows.
                 saveStyle0();
                 return;
-            } else if (channelId == "SAST") {
-                if ((ushort)_arr[4] == 0) {
+            } else if (tag == "SAST") {
+                if (reply[4] == 0) {
                     saveStyle1();
                     return;
-                } else if ((ushort)_arr[4] == 1) {
+                } else if (reply[4] == 1) {
                     EmitSettingsSaved();
                     return;
                 }
-            } else if (channelId == "LOSC") {
+            } else if (tag == "LOSC") {
                 // A screen switch is acknowledged with LOSC. The settings are then read again from
                 // the start, and Available stays false until that read completes.
                 Available?.Invoke(this, false);
                 serialPort.SendData("$GECO");
                 return;
-            } else if (channelId == "GESC") {
+            } else if (tag == "GESC") {
                 // Byte 4 is the current screen number as a raw value.
-                ScreenNumber?.Invoke(this, _arr[4]);
+                ScreenNumber?.Invoke(this, reply[4]);
                 return;
             }
         }
@@ -326,10 +326,10 @@ namespace DalteNo.Model.Hardware {
                 if (positions.informations.FirstOrDefault(c => c.Name == prop.Name) != null) {
                     // Example: X = 300 is sent as 44, then 1. Coordinates round-trip only within
                     // 0..65535.
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) / 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y / 256);
                 } else {
                     // Unmatched items are sent as (0, 0) so the following items keep their
                     // offsets.
@@ -363,11 +363,10 @@ namespace DalteNo.Model.Hardware {
             for (int j = 0; j < properties.Length; j++) {
                 PropertyInfo prop = properties[j];
                 if (positions.informations.FirstOrDefault(c => c.Name == prop.Name) != null) {
-                    OSDInformation info = positions.informations.First(c => c.Name == prop.Name);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) / 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y / 256);
                 } else {
                     buffer[i++] = 0;
                     buffer[i++] = 0;
@@ -399,10 +398,10 @@ namespace DalteNo.Model.Hardware {
             for (int j = 0; j < properties.Length; j++) {
                 PropertyInfo prop = properties[j];
                 if (positions.informations.FirstOrDefault(c => c.Name == prop.Name) != null) {
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).X) / 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) % 256);
-                    buffer[i++] = (byte)(((int)positions.informations.First(c => c.Name == prop.Name).Y) / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).X / 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y % 256);
+                    buffer[i++] = (byte)(positions.informations.First(c => c.Name == prop.Name).Y / 256);
                 } else {
                     buffer[i++] = 0;
                     buffer[i++] = 0;
@@ -513,12 +512,10 @@ namespace DalteNo.Model.Hardware {
             for (int j = 0; j < (10 - settings.CallSign.Length); j++) {
                 CallSign += "_";
             }
-            string message_CallSign = CallSign;
 
-            for (int index = 0; index < message_CallSign.Length; index++) {
+            for (int index = 0; index < CallSign.Length; index++) {
                 // Each character is stored as its low byte.
-                byte name = (byte)message_CallSign[index];
-                buffer[i++] = name;
+                buffer[i++] = (byte)CallSign[index];
             }
             string msg = Encoding.GetEncoding(437).GetString(buffer);
             serialPort.SendData(msg);
@@ -662,7 +659,7 @@ namespace DalteNo.Model.Hardware {
             	//0,1,2,3 is the message info
 	            //4 is the screen
 	            int i = 5;
-                EventArgs.OSDStyleEventArgs0 newPositions = new EventArgs.OSDStyleEventArgs0() {
+                EventArgs.OSDStyleEventArgs0 newStyles = new EventArgs.OSDStyleEventArgs0() {
                     Voltage = new OSDStyle(message[i++], message[i++]),
                     Current = new OSDStyle(message[i++], message[i++]),
                     Los = new OSDStyle(message[i++], message[i++]),
@@ -693,7 +690,7 @@ namespace DalteNo.Model.Hardware {
                     MavLinkTargetBearing = new OSDStyle(message[i++], message[i++])
                 };
                 
-                OSDStyle0?.Invoke(this, newPositions);
+                OSDStyle0?.Invoke(this, newStyles);
                 // Asks for style page 1.
                 serialPort.SendData("$GEST" + Convert.ToChar(0x01));
         }
@@ -704,7 +701,7 @@ namespace DalteNo.Model.Hardware {
             //0,1,2,3 is the message info
             //4 is the screen
             int i = 5;
-            EventArgs.OSDStyleEventArgs1 newPositions = new EventArgs.OSDStyleEventArgs1() {
+            EventArgs.OSDStyleEventArgs1 newStyles = new EventArgs.OSDStyleEventArgs1() {
                 Climbrate = new OSDStyle(message[i++], message[i++]),
                 MavLinkWindDirection = new OSDStyle(message[i++], message[i++]),
                 MavLinkWindSpeed = new OSDStyle(message[i++], message[i++]),
@@ -715,7 +712,7 @@ namespace DalteNo.Model.Hardware {
                 ArtificialHorizon = new OSDStyle(message[i++], message[i++]),
                 CallSign = new OSDStyle(message[i++], message[i++])                 
             };
-            OSDStyle1?.Invoke(this, newPositions);
+            OSDStyle1?.Invoke(this, newStyles);
             // The retry timer stops on its next tick.
             ConfigurationLoaded = true;
             Available?.Invoke(this, true);
