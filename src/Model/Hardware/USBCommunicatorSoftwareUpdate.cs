@@ -45,7 +45,7 @@ namespace DalteNo.Model.Hardware
         /// Offset into firmwareStore of the next block to send. Zero means no block has been sent
         /// yet.
         /// </summary>
-        int j;
+        int blockOffset;
 
         private CustomSerialPort serialPort;
 
@@ -72,18 +72,18 @@ namespace DalteNo.Model.Hardware
         {
             // Resetting the offset makes the ACK to this header start the block transfer at byte
             // 0.
-            j = 0;
-            int i = firmwareStore.Length;
+            blockOffset = 0;
+            int firmwareLength = firmwareStore.Length;
             
 
             byteArray[0] = USB_TRANSFER_FIRMWARE;
             byteArray[1] = (byte)(USB_TRANSFER_FIRMWARE ^ 255);
             // Length goes out little-endian in four bytes. E.g. 70000 bytes gives 0x70, 0x11,
             // 0x01, 0x00, and the checksum is 0x70^0x11^0x01^0x00 = 0x60.
-            byteArray[2] = Convert.ToByte((i) % 256);
-            byteArray[3] = Convert.ToByte((i >> 8) % 256);
-            byteArray[4] = Convert.ToByte((i >> 16) % 256);
-            byteArray[5] = Convert.ToByte((i >> 24) % 256);
+            byteArray[2] = Convert.ToByte((firmwareLength) % 256);
+            byteArray[3] = Convert.ToByte((firmwareLength >> 8) % 256);
+            byteArray[4] = Convert.ToByte((firmwareLength >> 16) % 256);
+            byteArray[5] = Convert.ToByte((firmwareLength >> 24) % 256);
             byteArray[6] = Convert.ToByte(byteArray[2] ^ byteArray[3] ^ byteArray[4] ^ byteArray[5]);
             
 
@@ -94,7 +94,7 @@ namespace DalteNo.Model.Hardware
         {
             // Once every byte has been sent, the file may be deleted, the reboot command goes out
             // and the device for this port is dropped from the connector.
-            if (j >= firmwareStore.Length)
+            if (blockOffset >= firmwareStore.Length)
             {
                 Progress.Invoke("upload");
                 // Files with these three extensions are kept; any other file is deleted, and a
@@ -123,7 +123,7 @@ namespace DalteNo.Model.Hardware
             }
 
             // Percentage of bytes sent before this block, e.g. 8000 of 32000 gives 25.
-            procent.Invoke(Convert.ToInt32((((double)j / (double)firmwareStore.Length)) * 100));
+            procent.Invoke(Convert.ToInt32((((double)blockOffset / firmwareStore.Length)) * 100));
 
             byteArray[0] = USB_TRANSFER_NEXT;
             byteArray[1] = (byte)(USB_TRANSFER_NEXT ^ 255);
@@ -133,12 +133,12 @@ namespace DalteNo.Model.Hardware
             byteArray[18] = 255;
             for (int i = 2; i < 18; i++)
             {
-                byteArray[i] = j + (i - 2) < firmwareStore.Length ? firmwareStore[j + (i - 2)] : (byte)0xFF;
+                byteArray[i] = blockOffset + (i - 2) < firmwareStore.Length ? firmwareStore[blockOffset + (i - 2)] : (byte)0xFF;
                 byteArray[18] = Convert.ToByte(byteArray[18] ^ byteArray[i]);
             }
             // The offset advances before the reply, so the next CRC_OK sends the following block
             // and a CRC_ERR steps back to send this one again.
-            j += 16;
+            blockOffset += 16;
             
             serialPort.SendData(byteArray, 0, 19);
             
@@ -171,7 +171,7 @@ namespace DalteNo.Model.Hardware
                  // byte, so one event carries a whole reply.
                  while (serialPort._serialPort.BytesToRead > 0 || receivedData.Count == 1) 
                  {
-                    receivedData.Enqueue((int)(byte)serialPort._serialPort.ReadByte());
+                    receivedData.Enqueue((byte)serialPort._serialPort.ReadByte());
                 }
 
                 int[] data = receivedData.ToArray();
@@ -191,9 +191,9 @@ namespace DalteNo.Model.Hardware
                     }
                     else if (data[0] == USB_TRANSFER_ACK)
                     {
-                        // An ACK while j is 0 answers the length header and starts the first
-                        // block. After blocks have gone out, an ACK reports completion.
-                        if (j != 0)
+                        // An ACK while blockOffset is 0 answers the length header and starts the
+                        // first block. After blocks have gone out, an ACK reports completion.
+                        if (blockOffset != 0)
                         {
                             allOk();
                         }
@@ -216,7 +216,7 @@ namespace DalteNo.Model.Hardware
                     {
                         // The device refused the previous block: it is sent again.
                         Application.Current.Dispatcher.BeginInvoke(new Action(() => { new MessageBox("Crc error, resending").ShowDialog(); }));
-                        j -= 16;
+                        blockOffset -= 16;
                         transferFirmware();
                     }
                     else if (data[0] == USB_TRANSFER_CMD_CRC_ERR)
