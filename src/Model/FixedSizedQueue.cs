@@ -15,9 +15,9 @@ namespace DalteNo.Model
         /// Hides Queue.Enqueue, so calls through a Queue&lt;T&gt; reference skip trimming. The
         /// oldest items drop first.
         /// </summary>
-        public new void Enqueue(T obj)
+        public new void Enqueue(T item)
         {
-            base.Enqueue(obj);
+            base.Enqueue(item);
             while (Count > Size)
             {
                 Dequeue();

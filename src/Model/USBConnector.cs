@@ -175,9 +175,9 @@ namespace DalteNo.Model
                 // object.
                 if (portName != null && portName != "" && !serialPorts.Exists(x => x.getPortName() == portName))
                 {
-                    CustomSerialPort tempSerialPort = new CustomSerialPort(portName);
-                    tempSerialPort.Connected += newHardware;
-                    serialPorts.Add(tempSerialPort);
+                    CustomSerialPort serialPort = new CustomSerialPort(portName);
+                    serialPort.Connected += newHardware;
+                    serialPorts.Add(serialPort);
                 }
             }
         }
