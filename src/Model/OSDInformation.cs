@@ -59,7 +59,7 @@ namespace DalteNo.Model
         /// Height of the grid the element is placed on, for centring it.
         /// </summary>
         [JsonIgnore]
-        public int YWidth { get; set; } = GlobalVariables.GridHeightPal;
+        public int GridHeight { get; set; } = GlobalVariables.GridHeightPal;
 
         public string FontSize
         {
@@ -126,7 +126,7 @@ namespace DalteNo.Model
         {
             get
             {
-                return _CenterVertically ?? (_CenterVertically = new CommandHandler(() => Y = (YWidth - Height) / 2, true));
+                return _CenterVertically ?? (_CenterVertically = new CommandHandler(() => Y = (GridHeight - Height) / 2, true));
             }
         }
     }

@@ -4,12 +4,12 @@ using System.Windows.Media.Imaging;
 namespace DalteNo.Model
 {
     /// <summary>
-    /// An OSD element drawn as a picture of fixed size; xOffset is the height it takes on the grid.
+    /// An OSD element drawn as a picture of fixed size; height is the room it takes on the grid.
     /// </summary>
     public class OSDInformationImage : OSDInformation
     {
-        public OSDInformationImage(string name, BitmapImage image, int x = 0, int y = 0, string align = "Left", bool Active = false, int xOffset = 0)
-            : base(name, align, Active, xOffset)
+        public OSDInformationImage(string name, BitmapImage image, int x = 0, int y = 0, string align = "Left", bool centerable = false, int height = 0)
+            : base(name, align, centerable, height)
         {
             X = x;
             Y = y;

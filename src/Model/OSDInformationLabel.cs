@@ -9,8 +9,8 @@ namespace DalteNo.Model
     {
         private readonly string text;
 
-        public OSDInformationLabel(string name, string text, bool Active = false, string align = "Left")
-            : base(name, align, Active, 0)
+        public OSDInformationLabel(string name, string text, bool centerable = false, string align = "Left")
+            : base(name, align, centerable, 0)
         {
             this.text = text;
             control = new ContentControl { Content = new TextBlock { Text = text } };

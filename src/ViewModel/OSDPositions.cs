@@ -231,7 +231,7 @@ namespace DalteNo.ViewModel
             // 150 keeps its place.
             foreach (OSDInformation inf in informations)
             {
-                inf.YWidth = Y;
+                inf.GridHeight = Y;
                 if (inf.Y > Y)
                 {
                     inf.Y = Y;
@@ -429,12 +429,12 @@ namespace DalteNo.ViewModel
             informations.Add(new OSDInformationImage("MavLinkTargetBearing", new BitmapImage(new Uri("../Style/Resource/HomeArrow.png", UriKind.Relative))));
             informations.Add(new OSDInformationImage("HomeArrow", new BitmapImage(new Uri("../Style/Resource/HomeArrow.png", UriKind.Relative))));
             informations.Add(new OSDInformationImage("CompassLadder", new BitmapImage(new Uri("../Style/Resource/CompasBar.png", UriKind.Relative))));
-            informations.Add(new OSDInformationImage("varioGraph", new BitmapImage(new Uri("../Style/Resource/varioGraph.png", UriKind.Relative)), align: "Left", Active: true));
-            informations.Add(new OSDInformationImage("ArtificialHorizon", new BitmapImage(new Uri("../Style/Resource/ArtificialHorizon.png", UriKind.Relative)), x: 120, y: 190, align: "Left", Active: true));
+            informations.Add(new OSDInformationImage("varioGraph", new BitmapImage(new Uri("../Style/Resource/varioGraph.png", UriKind.Relative)), align: "Left", centerable: true));
+            informations.Add(new OSDInformationImage("ArtificialHorizon", new BitmapImage(new Uri("../Style/Resource/ArtificialHorizon.png", UriKind.Relative)), x: 120, y: 190, align: "Left", centerable: true));
             informations.Add(new OSDInformationLabel("Latitude", "00.000000", align: "Right"));
             informations.Add(new OSDInformationLabel("Longitude", "00.000000"));
-            informations.Add(new OSDInformationImage("AltitudeLadder", new BitmapImage(new Uri("../Style/Resource/height.png", UriKind.Relative)), x: 350, align: "Right", Active: true, xOffset: 120));
-            informations.Add(new OSDInformationImage("SpeedLadder", new BitmapImage(new Uri("../Style/Resource/Speed.png", UriKind.Relative)), x: 0, align: "Left", Active: true, xOffset: 120));
+            informations.Add(new OSDInformationImage("AltitudeLadder", new BitmapImage(new Uri("../Style/Resource/height.png", UriKind.Relative)), x: 350, align: "Right", centerable: true, height: 120));
+            informations.Add(new OSDInformationImage("SpeedLadder", new BitmapImage(new Uri("../Style/Resource/Speed.png", UriKind.Relative)), x: 0, align: "Left", centerable: true, height: 120));
         }
 
         /// <summary>
