@@ -40,7 +40,7 @@ namespace DalteNo.Model.Hardware
 
         byte[] firmwareStore = new byte[256000];
 
-        byte[] byteArray = new byte[30];
+        byte[] frame = new byte[30];
         /// <summary>
         /// Offset into firmwareStore of the next block to send. Zero means no block has been sent
         /// yet.
@@ -76,18 +76,18 @@ namespace DalteNo.Model.Hardware
             int firmwareLength = firmwareStore.Length;
             
 
-            byteArray[0] = USB_TRANSFER_FIRMWARE;
-            byteArray[1] = (byte)(USB_TRANSFER_FIRMWARE ^ 255);
+            frame[0] = USB_TRANSFER_FIRMWARE;
+            frame[1] = (byte)(USB_TRANSFER_FIRMWARE ^ 255);
             // Length goes out little-endian in four bytes. E.g. 70000 bytes gives 0x70, 0x11,
             // 0x01, 0x00, and the checksum is 0x70^0x11^0x01^0x00 = 0x60.
-            byteArray[2] = Convert.ToByte((firmwareLength) % 256);
-            byteArray[3] = Convert.ToByte((firmwareLength >> 8) % 256);
-            byteArray[4] = Convert.ToByte((firmwareLength >> 16) % 256);
-            byteArray[5] = Convert.ToByte((firmwareLength >> 24) % 256);
-            byteArray[6] = Convert.ToByte(byteArray[2] ^ byteArray[3] ^ byteArray[4] ^ byteArray[5]);
+            frame[2] = Convert.ToByte((firmwareLength) % 256);
+            frame[3] = Convert.ToByte((firmwareLength >> 8) % 256);
+            frame[4] = Convert.ToByte((firmwareLength >> 16) % 256);
+            frame[5] = Convert.ToByte((firmwareLength >> 24) % 256);
+            frame[6] = Convert.ToByte(frame[2] ^ frame[3] ^ frame[4] ^ frame[5]);
             
 
-            serialPort.SendData(byteArray, 0, 7);
+            serialPort.SendData(frame, 0, 7);
         }
 
         private void transferFirmware()
@@ -108,10 +108,10 @@ namespace DalteNo.Model.Hardware
                     catch { }
                 }
                 Progress.Invoke("cleanup");
-                byteArray[0] = USB_TRANSFER_REBOOT;
-                byteArray[1] = (byte)(USB_TRANSFER_REBOOT ^ 255);
+                frame[0] = USB_TRANSFER_REBOOT;
+                frame[1] = (byte)(USB_TRANSFER_REBOOT ^ 255);
                 
-                serialPort.SendData(byteArray, 0, 2);
+                serialPort.SendData(frame, 0, 2);
 
                 bufferClear();
                 Progress.Invoke("reboot");
@@ -125,22 +125,22 @@ namespace DalteNo.Model.Hardware
             // Percentage of bytes sent before this block, e.g. 8000 of 32000 gives 25.
             procent.Invoke(Convert.ToInt32((((double)blockOffset / firmwareStore.Length)) * 100));
 
-            byteArray[0] = USB_TRANSFER_NEXT;
-            byteArray[1] = (byte)(USB_TRANSFER_NEXT ^ 255);
+            frame[0] = USB_TRANSFER_NEXT;
+            frame[1] = (byte)(USB_TRANSFER_NEXT ^ 255);
             // The block checksum starts at 255 and XORs in all 16 data bytes. The frame is code,
             // complement, 16 data bytes and checksum, 19 bytes in all. The last block of a file
             // whose length is no multiple of 16 is filled up with 0xFF, as erased flash reads.
-            byteArray[18] = 255;
+            frame[18] = 255;
             for (int i = 2; i < 18; i++)
             {
-                byteArray[i] = blockOffset + (i - 2) < firmwareStore.Length ? firmwareStore[blockOffset + (i - 2)] : (byte)0xFF;
-                byteArray[18] = Convert.ToByte(byteArray[18] ^ byteArray[i]);
+                frame[i] = blockOffset + (i - 2) < firmwareStore.Length ? firmwareStore[blockOffset + (i - 2)] : (byte)0xFF;
+                frame[18] = Convert.ToByte(frame[18] ^ frame[i]);
             }
             // The offset advances before the reply, so the next CRC_OK sends the following block
             // and a CRC_ERR steps back to send this one again.
             blockOffset += 16;
             
-            serialPort.SendData(byteArray, 0, 19);
+            serialPort.SendData(frame, 0, 19);
             
             bufferClear();
         }
@@ -149,7 +149,7 @@ namespace DalteNo.Model.Hardware
         {
             for (int i = 0; i < 30; i++)
             {
-                byteArray[i] = 0;
+                frame[i] = 0;
             }
         }
 
