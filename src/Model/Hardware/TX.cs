@@ -777,8 +777,8 @@ namespace DalteNo.Model.Hardware
             // keeps the trailing spaces. A name longer than 10 is sent whole, because the loop
             // count goes negative and the loop never runs.
             var a = 0;
-            var loop = 10 - txGeneral.ModelName.Length;
-            for (a = 0; a < loop; a++)
+            var padding = 10 - txGeneral.ModelName.Length;
+            for (a = 0; a < padding; a++)
             {
                 txGeneral.ModelName += " ";
             }
