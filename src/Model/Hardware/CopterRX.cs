@@ -1139,8 +1139,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void startSpectrumAnalyzer()
         {
-            String messageToSend = "$SPEC";
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$SPEC"); }));
         }
 
         /// <summary>
@@ -1148,8 +1147,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void stopSpectrumAnalyzer()
         {
-            String messageToSend = "$SPDI";
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$SPDI"); }));
         }
 
         /// <summary>
@@ -1157,8 +1155,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void startGpsDataStream()
         {
-            String messageToSend = "$GPSD1";
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$GPSD1"); }));
         }
 
         public void  setHardwareId(Char value)
@@ -1178,8 +1175,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void stopGpsDataStream()
         {
-            String messageToSend = "$GPSD0";
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$GPSD0"); }));
         }
 
         /// <summary>
@@ -1317,8 +1313,7 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         public void resetHardware()
         {
-            String messageToSend = "$REST";
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData(messageToSend); }));
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => { serialPort.SendData("$REST"); }));
         }
 
         /// <summary>

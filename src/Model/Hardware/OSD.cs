@@ -1058,10 +1058,9 @@ namespace DalteNo.Model.Hardware {
         /// through getConfig.
         /// </summary>
         public void resetHardware() {
-            string messageToSend = "$LOFA";
             // Posted to the WPF dispatcher, so the command is sent later on the UI thread and this
             // method returns before it goes out.
-            Application.Current.Dispatcher.BeginInvoke((Action)(() => { serialPort.SendData(messageToSend); }), new object[] { });
+            Application.Current.Dispatcher.BeginInvoke((Action)(() => { serialPort.SendData("$LOFA"); }), new object[] { });
         }
 
         /// <summary>

@@ -372,14 +372,12 @@ namespace DalteNo.Model.Hardware
 
         public void resetRemoteReceiver()
         {
-            string messageToSend = "$MIRE";
-            serialPort.SendData(messageToSend);
+            serialPort.SendData("$MIRE");
         }
 
         public void getSDInfo()
         {
-            string messageToSend = "$SDIN";
-            serialPort.SendData(messageToSend);
+            serialPort.SendData("$SDIN");
 
         }
         /// <summary>
@@ -1748,23 +1746,20 @@ namespace DalteNo.Model.Hardware
         public void startSpectrumAnalyzer()
         {
 
-            string messageToSend = "$SPEC";
             Application.Current.Dispatcher.BeginInvoke(
                 new Action(() =>
                 {
-                    serialPort.SendData(messageToSend);
+                    serialPort.SendData("$SPEC");
                 }));
         }
 
         public void stopSpectrumAnalyzer()
         {
 
-            string messageToSend = "$SPDI";
-
             Application.Current.Dispatcher.BeginInvoke(
                 new Action(() =>
                 {
-                    serialPort.SendData(messageToSend);
+                    serialPort.SendData("$SPDI");
                 }));
 
         }
