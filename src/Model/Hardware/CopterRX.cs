@@ -972,14 +972,14 @@ namespace DalteNo.Model.Hardware
 
             OnVoltCal(input[50]);
 
-            int MavLinkDecoding = input[51];
-            if (MavLinkDecoding == 0) { OnMavLinkDecoding(false); }
+            int mavLinkDecoding = input[51];
+            if (mavLinkDecoding == 0) { OnMavLinkDecoding(false); }
             else { OnMavLinkDecoding(true); }
 
             // Divided by 1000: 5 gives 0.005.
-            double MinorFirmwareVersion = Convert.ToInt32(input[52]);
-            MinorFirmwareVersion = MinorFirmwareVersion / 1000;
-            OnMinorFirmwareVersion(MinorFirmwareVersion);
+            double minorFirmwareVersion = Convert.ToInt32(input[52]);
+            minorFirmwareVersion = minorFirmwareVersion / 1000;
+            OnMinorFirmwareVersion(minorFirmwareVersion);
 
             Uexp3 UEXP3Values = new Uexp3();
             UEXP3Values.Uexp3Pin1 = getPwmString(input[53]);
@@ -1420,8 +1420,8 @@ namespace DalteNo.Model.Hardware
             else if (failsafe == "Keep position") { messageToSend += Convert.ToChar(2); }
             else { new Other.MessageBox("Failsafe is not in correct format. Data send to NXT is now corupted!").ShowDialog(); }
 
-            var Beacon = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.Beacon>(serialPort.getPortName());
-            if (Beacon.BeaconSliderValue)
+            var beacon = SimpleIoc.Default.GetInstance<DalteNo.ViewModel.Beacon>(serialPort.getPortName());
+            if (beacon.BeaconSliderValue)
             {
                 messageToSend += Convert.ToChar(1);
             }
@@ -1430,12 +1430,12 @@ namespace DalteNo.Model.Hardware
                 messageToSend += Convert.ToChar(0);
             }
             // Decimal split: 1500 is sent as 15 and 0.
-            messageToSend += (char)(Beacon.BeaconTimeoutValue / 100);
-            messageToSend += (char)(Beacon.BeaconTimeoutValue % 100);
+            messageToSend += (char)(beacon.BeaconTimeoutValue / 100);
+            messageToSend += (char)(beacon.BeaconTimeoutValue % 100);
             int BeaconFreqValue;
             try
             {
-                BeaconFreqValue = Convert.ToInt16(((Beacon.BeaconFreqValue - 410.0) * 100.0));
+                BeaconFreqValue = Convert.ToInt16(((beacon.BeaconFreqValue - 410.0) * 100.0));
             }
             catch
             {
@@ -1458,7 +1458,7 @@ namespace DalteNo.Model.Hardware
             // later field on the receiver.
             messageToSend += Convert.ToChar(3);
 
-            switch (Beacon.BeaconModeValue)
+            switch (beacon.BeaconModeValue)
             {
                 case "Unmodulated":
                     {
