@@ -346,28 +346,28 @@ namespace DalteNo.Model.Hardware
         /// </summary>
         private void handleRSSI(int[] message)
         {
-            var RSSIEventArg = new RSSIEventArg();
+            var rssiEventArg = new RSSIEventArg();
 
 
-            RSSIEventArg.voltage = message[4];
-            RSSIEventArg.signalStrength = message[17];
+            rssiEventArg.voltage = message[4];
+            rssiEventArg.signalStrength = message[17];
 
             // The 12 channel bytes sit at 5 to 16, with the voltage before them and signal
             // strength at 17, so at least 18 bytes are needed. A raw 128 gives 53.
-            RSSIEventArg.pwmIndiCh1 = (int)(message[5]  * 0.415); // 255 -> 105
-            RSSIEventArg.pwmIndiCh2 = (int)(message[6]  * 0.415);
-            RSSIEventArg.pwmIndiCh3 = (int)(message[7]  * 0.415);
-            RSSIEventArg.pwmIndiCh4 = (int)(message[8]  * 0.415);
-            RSSIEventArg.pwmIndiCh5 = (int)(message[9]  * 0.415);
-            RSSIEventArg.pwmIndiCh6 = (int)(message[10] * 0.415);
-            RSSIEventArg.pwmIndiCh7 = (int)(message[11] * 0.415);
-            RSSIEventArg.pwmIndiCh8 = (int)(message[12] * 0.415);
-            RSSIEventArg.pwmIndiCh9 = (int)(message[13] * 0.415);
-            RSSIEventArg.pwmIndiCh10 = (int)(message[14] * 0.415);
-            RSSIEventArg.pwmIndiCh11 = (int)(message[15] * 0.415);
-            RSSIEventArg.pwmIndiCh12 = (int)(message[16] * 0.415);
+            rssiEventArg.pwmIndiCh1 = (int)(message[5]  * 0.415); // 255 -> 105
+            rssiEventArg.pwmIndiCh2 = (int)(message[6]  * 0.415);
+            rssiEventArg.pwmIndiCh3 = (int)(message[7]  * 0.415);
+            rssiEventArg.pwmIndiCh4 = (int)(message[8]  * 0.415);
+            rssiEventArg.pwmIndiCh5 = (int)(message[9]  * 0.415);
+            rssiEventArg.pwmIndiCh6 = (int)(message[10] * 0.415);
+            rssiEventArg.pwmIndiCh7 = (int)(message[11] * 0.415);
+            rssiEventArg.pwmIndiCh8 = (int)(message[12] * 0.415);
+            rssiEventArg.pwmIndiCh9 = (int)(message[13] * 0.415);
+            rssiEventArg.pwmIndiCh10 = (int)(message[14] * 0.415);
+            rssiEventArg.pwmIndiCh11 = (int)(message[15] * 0.415);
+            rssiEventArg.pwmIndiCh12 = (int)(message[16] * 0.415);
 
-            OnRSSI(RSSIEventArg);
+            OnRSSI(rssiEventArg);
         }
 
         public void resetRemoteReceiver()
@@ -1160,16 +1160,16 @@ namespace DalteNo.Model.Hardware
 
             OnChOut(TXChOutEventArg);
 
-            var PowerEventArg = new PowerEventArg();
+            var powerEventArg = new PowerEventArg();
 
-            PowerEventArg.powerSwitch = getPwmString_TX(input[18]);
-            PowerEventArg.low = PowerStringFromAdcValue(input[19] * 100 + input[20]);
-            PowerEventArg.mid = PowerStringFromAdcValue(input[21] * 100 + input[22]);
-            PowerEventArg.high = PowerStringFromAdcValue(input[23] * 100 + input[24]);
+            powerEventArg.powerSwitch = getPwmString_TX(input[18]);
+            powerEventArg.low = PowerStringFromAdcValue(input[19] * 100 + input[20]);
+            powerEventArg.mid = PowerStringFromAdcValue(input[21] * 100 + input[22]);
+            powerEventArg.high = PowerStringFromAdcValue(input[23] * 100 + input[24]);
 
 
 
-            OnPower(PowerEventArg);
+            OnPower(powerEventArg);
 
             // The RF event is filled in across the method and raised near the end, after the
             // bandwidth, narrowband and bidirectional bytes (45 to 47) are read.
